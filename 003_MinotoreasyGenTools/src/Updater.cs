@@ -110,7 +110,8 @@ namespace Minotor.easyGen.Tools
 				XmlDocument xDoc = new XmlDocument();
 				XmlReaderSettings settings = new XmlReaderSettings();
 				settings.DtdProcessing = DtdProcessing.Ignore;
-				using(XmlReader updReader = XmlReader.Create("http://www.updates.example/eg2_cfg/egn2_1_updates.xml", settings))
+				string list = new IniFile(m_path + "\\easygen.ini").IniReadValue("UPDATES", "list");
+				using(XmlReader updReader = XmlReader.Create(list != "" ? list : "http://www.updates.example/eg2_cfg/egn2_1_updates.xml", settings))
 				{
 					xDoc.Load(updReader);
 				}
@@ -198,7 +199,8 @@ namespace Minotor.easyGen.Tools
 			
 			try
 			{
-				ftpClient.Connect("www.updates.example", "FTP_USER", "FTP_PASSWORD");
+				string host = new IniFile(m_path + "\\easygen.ini").IniReadValue("UPDATES", "ftp");
+				ftpClient.Connect(host != "" ? host : "www.updates.example", "FTP_USER", "FTP_PASSWORD");
 				ftpClient.List();
 				
 				s = "Downloading files...";
