@@ -1,0 +1,104 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using ICSharpCode.SharpZipLib.Zip;
+using Minotor.easyGen.Tools;
+using Xunit;
+
+namespace Minotor.easyGen.Tests
+{
+	public class UpdaterTests
+	{
+		private static string NewFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "upd" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "PlugIns.cfg"), "<plugins><toolbox><tool name=\"Form\" dll=\"internal::\"/></toolbox></plugins>");
+			File.Copy(typeof(Preq).Assembly.Location, Path.Combine(dir, "MinotoreasyGen.dll"));
+			return dir;
+		}
+
+		private static string[] Lines(Progress form)
+		{
+			ListBox list = (ListBox)form.Controls["lstDetails"];
+			string[] lines = new string[list.Items.Count];
+			list.Items.CopyTo(lines, 0);
+			return lines;
+		}
+
+		private static void ServeOnce(HttpListener listener, string body)
+		{
+			HttpListenerContext context = listener.GetContext();
+			byte[] data = Encoding.UTF8.GetBytes(body);
+			context.Response.OutputStream.Write(data, 0, data.Length);
+			context.Response.Close();
+		}
+
+		private string served;
+		private HttpListener listener;
+
+		private void Serve()
+		{
+			ServeOnce(listener, served);
+		}
+
+		[Fact]
+		public void FindsANewerBuildOnTheListAndReplacesTheFileFromItsZip()
+		{
+			string dir = NewFolder();
+			int port = 20000 + new Random().Next(20000);
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			served = "<updates><update><name>MinotoreasyGen.dll</name><description>core library</description><download>core.zip</download>"
+				+ "<version><major>0</major><minor>0</minor><build>1</build><revision>0</revision></version></update></updates>";
+			Thread server = new Thread(new ThreadStart(Serve));
+			server.Start();
+			File.WriteAllText(Path.Combine(dir, "easygen.ini"), "[UPDATES]\nlist=http://127.0.0.1:" + port + "/updates.xml\n");
+
+			Progress form = new Progress();
+			IntPtr handle = form.Handle;
+			Updater upd = new Updater(new ManualResetEvent(false), new ManualResetEvent(false), form, dir);
+			upd.ScanAssemblies();
+			server.Join();
+			listener.Stop();
+			Assert.False(upd.failed);
+			Assert.Equal(new string[] {"Update found for core library"}, Lines(form));
+
+			string zip = Path.Combine(dir, "core.zip");
+			using(ZipOutputStream s = new ZipOutputStream(File.Create(zip)))
+			{
+				s.PutNextEntry(new ZipEntry("MinotoreasyGen.dll"));
+				byte[] data = Encoding.ASCII.GetBytes("new build");
+				s.Write(data, 0, data.Length);
+			}
+			Hashtable tmps = (Hashtable)typeof(Updater).GetField("tmps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(upd);
+			tmps.Add("core library", zip);
+			Assert.True(upd.ExtractFile("core library"));
+			Assert.Equal("new build", File.ReadAllText(Path.Combine(dir, "MinotoreasyGen.dll")));
+			Assert.False(File.Exists(zip));
+			form.Dispose();
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void AnUnreachableSiteIsReportedInRed()
+		{
+			string dir = NewFolder();
+			File.WriteAllText(Path.Combine(dir, "easygen.ini"), "[UPDATES]\nlist=http://127.0.0.1:1/updates.xml\n");
+			Progress form = new Progress();
+			IntPtr handle = form.Handle;
+			Updater upd = new Updater(new ManualResetEvent(false), new ManualResetEvent(false), form, dir);
+			upd.ScanAssemblies();
+			Assert.True(upd.failed);
+			Assert.Equal("The Updater could not complete the operation because an error occurred: -", Lines(form)[0]);
+			form.Dispose();
+			Directory.Delete(dir, true);
+		}
+	}
+}
