@@ -209,7 +209,7 @@ namespace Minotor.easyGen.Tools
 			upd.ScanAssemblies();
 			
 			// Check to see if any updates were found
-			if (lstDetails.Items.Count > 0)
+			if (lstDetails.Items.Count > 0 && !upd.failed)
 			{
 				// At least one update found
 				// Check for running instances of easyGen
@@ -265,7 +265,7 @@ namespace Minotor.easyGen.Tools
 					}				
 				}				
 			}
-			else
+			else if (!upd.failed)
 			{
 				// no updates found
 				MessageBox.Show(this,"Your copy of easyGen is up-to-date, there are no updates currently available!","No Updates",MessageBoxButtons.OK,MessageBoxIcon.Information);
