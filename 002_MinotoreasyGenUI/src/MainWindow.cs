@@ -2090,13 +2090,13 @@ namespace Minotor.easyGen.UI
 
 		private void AddPageToPagesList (string page)
 		{
-			page=page.Replace("file:///","").Replace("/","\\").ToLower().Trim();
+			page=(page.Length > 0 ? new Uri(page).LocalPath : page).Trim();
 			if (File.Exists(page))
 			{
 				ArrayList Pages = new ArrayList();
 				foreach (XmlNode x in Preq.SettingsDom.SelectNodes("/settings/recent_pages/page"))
 				{
-					Pages.Add (x.InnerText.ToLower());
+					Pages.Add (x.InnerText);
 				}
 				if(!Pages.Contains(page))
 				{
@@ -2109,11 +2109,10 @@ namespace Minotor.easyGen.UI
 				}
 				Preq.SettingsDom.SelectSingleNode("/settings/recent_pages").RemoveAll();
 
-				XmlElement x;
 				// REBUILD SETTINGS DOM
 				foreach (string p in Pages)
 				{
-					x = Preq.SettingsDom.CreateElement("page");
+					XmlElement x = Preq.SettingsDom.CreateElement("page");
 					x.InnerText = p;
 					Preq.SettingsDom.SelectSingleNode("/settings/recent_pages").AppendChild(x);
 				}
@@ -2155,15 +2154,15 @@ namespace Minotor.easyGen.UI
 		{
 			if (!demoMode)
 			{
-				project=project.Replace("file:///","").Replace("/","\\").ToLower().Trim();
+				project=(project.Length > 0 ? new Uri(project).LocalPath : project).Trim();
 				if (File.Exists(project))
 				{
 					ArrayList Projects = new ArrayList();
 					Hashtable projmod = new Hashtable();
 					foreach (XmlNode x in Preq.SettingsDom.SelectNodes("/settings/recent_projects/project"))
 					{
-						Projects.Add (x.InnerText.ToLower());
-						projmod.Add (x.InnerText.ToLower(), x.Attributes["modified"].Value);
+						Projects.Add (x.InnerText);
+						projmod.Add (x.InnerText, x.Attributes["modified"].Value);
 					}
 					if(!Projects.Contains(project))
 					{
@@ -2176,12 +2175,11 @@ namespace Minotor.easyGen.UI
 					}
 					Preq.SettingsDom.SelectSingleNode("/settings/recent_projects").RemoveAll();
 
-					XmlElement x;
 					// REBUILD SETTINGS DOM
 					string today = System.DateTime.Today.ToLongDateString();
 					foreach (string p in Projects)
 					{
-						x = Preq.SettingsDom.CreateElement("project");
+						XmlElement x = Preq.SettingsDom.CreateElement("project");
 						if (projmod.Contains (p) && p != project)
 						{
 							x.SetAttribute ("modified", projmod[p].ToString());
@@ -2211,7 +2209,7 @@ namespace Minotor.easyGen.UI
 			string currentProject="";
 			if (Preq.ProjectDom != null)
 			{
-				currentProject = Preq.ProjectDom.BaseURI.Replace("file:///","").Replace("/","\\");
+				currentProject = (Preq.ProjectDom.BaseURI.Length > 0 ? new Uri(Preq.ProjectDom.BaseURI).LocalPath : "");
 			}
 			XmlDocument pDom=new XmlDocument(); 
 			foreach (XmlNode x in Preq.SettingsDom.SelectNodes("/settings/recent_projects/project"))
@@ -2287,13 +2285,13 @@ namespace Minotor.easyGen.UI
 					ArrayList Errors = new ArrayList();
 
 				
-					string newWorking = Path.GetDirectoryName(Preq.ProjectDom.BaseURI.Replace("file:///",""));
+					string newWorking = Path.GetDirectoryName(new Uri(Preq.ProjectDom.BaseURI).LocalPath);
 
 					// change the working directory in the main project file
 					Preq.ProjectDom.SelectSingleNode ("/project/working").InnerText = newWorking;
 
-					newWorking = newWorking + "\\";
-					working = working + "\\";
+					newWorking = newWorking + Path.DirectorySeparatorChar;
+					working = working + Path.DirectorySeparatorChar;
 
 					string path;
 
