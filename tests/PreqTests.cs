@@ -4,6 +4,10 @@ using System.Xml;
 using Minotor.easyGen;
 using Xunit;
 
+// The program keeps its project, settings and plug-in documents in Preq's static fields, so
+// test classes must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Minotor.easyGen.Tests
 {
 	public class PreqTests

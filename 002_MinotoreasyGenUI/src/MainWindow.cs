@@ -2049,7 +2049,7 @@ namespace Minotor.easyGen.UI
 						df.Load (t);
 						string name = df.SelectSingleNode ("/page/name").InnerText;
 						int index = int.Parse (Preq.ProjectDom.SelectSingleNode ("/project/pages/page[position()=last()]").Attributes["id"].Value);
-						projectExplorer1.AddNewPage (index, name, filename);
+						projectExplorer1.AddNewPage (index, name, t);
 						StreamReader sr = new StreamReader (filename);
 						LaunchPageEditor (sr.ReadToEnd(),df,index);
 						sr.Close ();
