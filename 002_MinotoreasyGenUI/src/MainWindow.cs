@@ -1405,7 +1405,7 @@ namespace Minotor.easyGen.UI
 					DialogResult check = MessageBox.Show("Do you want to check if new updates are available?", "Check for updates?", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					if(check == DialogResult.Yes)
 					{
-						System.Diagnostics.Process.Start(Application.StartupPath + "\\Updater.exe");
+						System.Diagnostics.Process.Start(Path.Combine(Application.StartupPath, "Updater.exe"));
 					}
 					else
 					{
@@ -1804,7 +1804,7 @@ namespace Minotor.easyGen.UI
 					ShowStartPage();
 					break;
 				case "Check For Updates":
-					System.Diagnostics.Process.Start (Application.StartupPath + "\\Updater.exe");
+					System.Diagnostics.Process.Start (Path.Combine(Application.StartupPath, "Updater.exe"));
 					break;
 				case "Support":
 					Browser browserSupport = new Browser (this);

@@ -396,7 +396,6 @@ namespace Minotor.easyGen.UI
 			// 
 			// OK
 			// 
-			this.OK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.OK.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.helpProvider1.SetHelpKeyword(this.OK, "Options");
 			this.helpProvider1.SetHelpNavigator(this.OK, System.Windows.Forms.HelpNavigator.Topic);
@@ -730,6 +729,7 @@ namespace Minotor.easyGen.UI
 					}
 				}
 				Preq.Save_SettingsDom();
+				DialogResult = DialogResult.OK;
 			}
 			else
 				DialogResult = DialogResult.None;

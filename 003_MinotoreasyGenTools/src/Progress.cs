@@ -261,7 +261,7 @@ namespace Minotor.easyGen.Tools
 					// Restart easyGen
 					if(running)
 					{
-						Process.Start(System.Windows.Forms.Application.StartupPath + "\\easyGen2.exe");
+						Process.Start(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "easyGen2.exe"));
 					}				
 				}				
 			}

@@ -1,0 +1,390 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Minotor.easyGen;
+using Minotor.easyGen.UI;
+using Syncfusion.Windows.Forms.Tools.XPMenus;
+using Xunit;
+
+namespace Minotor.easyGen.Tests.UI
+{
+	// The jobs of the main window as Main joins them: commands through MainWindow.CommandHandler
+	// with the window's own menu items; every dialog is answered or closed by a timer.
+	public class MainWindowTests : IDisposable
+	{
+		private delegate void Answer(Form f);
+		private string dir = Path.Combine(Path.GetTempPath(), "mw" + Guid.NewGuid().ToString("N"));
+		private MainWindow mw;
+		private Answer answer;
+		private ArrayList shown = new ArrayList();
+		private int ticks;
+
+		// Copies of the shipped config files (plus a Tools-menu plug-in from this assembly, the
+		// Tool of PageEditorTests) that the tests may change before Start.
+		public MainWindowTests()
+		{
+			Directory.CreateDirectory(dir);
+			foreach (string cfg in new string[] {"Settings.cfg", "PlugIns.cfg", "PlugInManager.cfg"})
+			{
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cfg), Cfg(cfg));
+			}
+			Edit("Settings.cfg", "/settings/projects_directory", dir);
+			Edit("PlugIns.cfg", "/plugins/extras", "<extra name=\"Stamp\" dll=\"" + typeof(MainWindowTests).Assembly.Location + "\"/>");
+			Edit("PlugInManager.cfg", "/plugin_manager/extras", "<item name=\"Stamp\">Stamp the page</item>");
+			Preq.ProjectDom = null;
+		}
+
+		public void Dispose()
+		{
+			if (mw != null)
+			{
+				mw.Dispose();
+			}
+			Directory.Delete(dir, true);
+		}
+
+		private string Cfg(string name)
+		{
+			return Path.Combine(dir, name);
+		}
+
+		private void Edit(string cfg, string xpath, string xml)
+		{
+			XmlDocument d = new XmlDocument();
+			d.Load(Cfg(cfg));
+			d.SelectSingleNode(xpath).InnerXml = xml;
+			d.Save(Cfg(cfg));
+		}
+
+		// Main's start with the settings and plug-in files of the temp folder (the test host's
+		// StartupPath has none), so MainWindow_Load runs on them.
+		private void Start()
+		{
+			mw = new MainWindow();
+			Assert.True(Preq.Load_SettingsDom(Cfg("Settings.cfg")));
+			Assert.True(Preq.Load_PlugInsDom(Cfg("PlugIns.cfg")));
+			Assert.True(Preq.Load_PlugInManagerDom(Cfg("PlugInManager.cfg")));
+			mw.Show();
+			Application.DoEvents();
+		}
+
+		private object Field(string name)
+		{
+			return typeof(MainWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mw);
+		}
+
+		// Calls a private method of the window while a timer hands each new modal form to the
+		// answer (none: close it); a form still open after 10 s is closed.
+		private void Call(string method, Answer a, params object[] args)
+		{
+			answer = a;
+			ticks = 0;
+			Timer t = new Timer();
+			t.Interval = 100;
+			t.Tick += new EventHandler(Drive);
+			t.Start();
+			typeof(MainWindow).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, Types(args), null).Invoke(mw, args);
+			t.Stop();
+			t.Dispose();
+			Application.DoEvents();
+		}
+
+		private static Type[] Types(object[] args)
+		{
+			Type[] types = new Type[args.Length];
+			for (int i = 0; i < args.Length; i++)
+			{
+				types[i] = args[i] is BarItem ? typeof(object) : args[i].GetType();
+			}
+			return types;
+		}
+
+		private void Command(string item, Answer a)
+		{
+			Call("CommandHandler", a, Field(item), EventArgs.Empty);
+		}
+
+		private void Drive(object sender, EventArgs e)
+		{
+			ticks++;
+			foreach (Form f in new ArrayList(Application.OpenForms))
+			{
+				if (f.Modal && (!shown.Contains(f) || ticks > 100))
+				{
+					shown.Add(f);
+					if (answer != null && ticks <= 100)
+					{
+						answer(f);
+					}
+					else
+					{
+						f.Close();
+					}
+				}
+			}
+		}
+
+		private static Control Part(Form f, string name)
+		{
+			return f.Controls.Find(name, true)[0];
+		}
+
+		private void NameAndOK(Form f)
+		{
+			Part(f, "txtName").Text = f is NewPage ? "page" + shown.Count : "Site";
+			if (f is ProjectWizard)
+			{
+				((Button)Part(f, "btnNext")).PerformClick();
+				((Button)Part(f, "btnNext")).PerformClick();
+			}
+			((Button)Part(f, "btnOK")).PerformClick();
+		}
+
+		private static void Keep(Form f)
+		{
+		}
+
+		private string Shown(int i)
+		{
+			return ((Form)shown[i]).Text;
+		}
+
+		private static void Pump()
+		{
+			for (int i = 0; i < 30; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		private static string Saved(string file, string xpath)
+		{
+			XmlDocument d = new XmlDocument();
+			d.Load(file);
+			XmlNode n = d.SelectSingleNode(xpath);
+			return n == null ? null : n.InnerText;
+		}
+
+		private void Navigate(string url)
+		{
+			object none = "";
+			((Browser)mw.ActiveMdiChild).AxWebBrowser.Navigate(url, ref none, ref none, ref none, ref none);
+			Pump();
+		}
+
+		private string Project(string name)
+		{
+			string folder = Path.Combine(dir, name);
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "index.html"), "<html><body><p>" + name + "</p></body></html>");
+			File.WriteAllText(Path.Combine(folder, "index.egp"), "<page><name>index</name><source>" + Path.Combine(folder, "index.html") + "</source></page>");
+			string file = Path.Combine(folder, name + ".egproj");
+			File.WriteAllText(file, "<project><name>" + name + "</name><working>" + folder + "</working><pages><page id=\"1\" modified=\"x\">" + Path.Combine(folder, "index.egp") +
+				"</page></pages><exports><export exid=\"1\"><name>site</name><path>" + Path.Combine(folder, "Export") + "</path></export><default>1</default><using>1</using></exports><datasources/></project>");
+			return file;
+		}
+
+		private TreeNodeCollection Explorer()
+		{
+			return ((TreeView)((Control)Field("projectExplorer1")).Controls.Find("treeView1", true)[0]).Nodes;
+		}
+
+		private PageEditor Page()
+		{
+			return (PageEditor)mw.ActiveMdiChild;
+		}
+
+		[Fact]
+		public void StartsUnregisteredWithTheStartPage()
+		{
+			Start();
+			Assert.True(mw.Visible);
+			Assert.Equal("Start Page", mw.ActiveMdiChild.Text);
+			Command("About", null);
+			Assert.IsType<About>(shown[0]);
+			Assert.Equal("Unregistered", Part((Form)shown[0], "lblName").Text);
+			Assert.Equal("For evaluation use only", Part((Form)shown[0], "lblSerial").Text);
+		}
+
+		[Fact]
+		public void NewProjectRunsTheWizardAndOpensTheFirstPage()
+		{
+			Start();
+			Command("_NewProject", new Answer(NameAndOK));
+			Assert.IsType<ProjectWizard>(shown[0]);
+			Assert.StartsWith("Site - Minotor easyGen", mw.Text);
+			Assert.Equal("index", Page().Text);
+			Assert.Equal("index", Explorer()[0].Text);
+		}
+
+		[Fact]
+		public void TheStartPageToggleMakesNewProjectUseTheDialog()
+		{
+			Start();
+			Navigate("about:blank#ChangeProjectWizard");
+			Assert.Null(Saved(Cfg("Settings.cfg"), "/settings/use_project_wizard"));
+			Command("_NewProject", new Answer(NameAndOK));
+			Assert.IsType<NewProject>(shown[0]);
+			Assert.Equal("index", Page().Text);
+		}
+
+		[Fact]
+		public void QuickLaunchOnTheStartPageOpensARecentProject()
+		{
+			string a = Project("Alpha");
+			Edit("Settings.cfg", "/settings/recent_projects", "<project modified=\"today\">" + a + "</project>");
+			Start();
+			mshtml.IHTMLElement link = ((mshtml.DispHTMLDocument)((Browser)mw.ActiveMdiChild).AxWebBrowser.Document).getElementById("quickLaunch1");
+			Assert.Equal("Alpha", link.innerText);
+			Navigate("about:blank" + ((mshtml.IHTMLAnchorElement)link).href);
+			Assert.StartsWith("Alpha - Minotor easyGen", mw.Text);
+			Assert.Equal("index", Explorer()[0].Text);
+		}
+
+		[Fact]
+		public void OpenedProjectsJoinTheRecentProjectsList()
+		{
+			string a = Project("Alpha");
+			Start();
+			Call("OpenExistingProject", null, a);
+			Call("OpenExistingProject", null, Project("Beta"));
+			Assert.Equal(a, Saved(Cfg("Settings.cfg"), "/settings/recent_projects/project"));
+			BarItems recent = ((ParentBarItem)Field("RecentProjects")).Items;
+			Assert.Equal("Alpha", recent[0].Text);
+			recent[0].PerformClick();
+			Assert.StartsWith("Alpha - Minotor easyGen", mw.Text);
+			Assert.Equal("Beta", recent[0].Text);
+		}
+
+		[Fact]
+		public void OpenFileOpensAPageImportsHtmlAndRefusesOtherFiles()
+		{
+			Start();
+			Call("OpenExistingProject", null, Project("Alpha"));
+			Project("Beta");
+			Call("OpenExistingFile", null, Path.Combine(Path.Combine(dir, "Beta"), "index.egp"));
+			Assert.Equal("index_1", Page().Text);
+			string html = Path.Combine(dir, "news.html");
+			File.WriteAllText(html, "<html><body>news</body></html>");
+			Call("OpenExistingFile", new Answer(Keep), html);
+			Assert.Equal("news", Page().Text);
+			Assert.Equal(3, Explorer().Count);
+			Call("OpenExistingFile", null, Cfg("Settings.cfg"));
+			Assert.Equal("Cannot Open File", Shown(shown.Count - 1));
+			Assert.Equal(3, Preq.ProjectDom.SelectNodes("/project/pages/page").Count);
+		}
+
+		[Fact]
+		public void NewPageAndAddBasicPageOpenTheNewPages()
+		{
+			string a = Project("Alpha");
+			Start();
+			Call("OpenExistingProject", null, a);
+			Command("NewPage", new Answer(NameAndOK));
+			Assert.Equal("page1", Page().Text);
+			Command("AddBasicPage", new Answer(NameAndOK));
+			Assert.Equal("page2", Page().Text);
+			Assert.Equal(NewPage.BasicHTML, File.ReadAllText(Path.Combine(Path.Combine(dir, "Alpha"), "page2.html")));
+			Assert.Equal(3, Explorer().Count);
+		}
+
+		[Fact]
+		public void SaveAllSavesTheChangedPages()
+		{
+			Start();
+			Call("OpenExistingProject", null, Project("Alpha"));
+			Call("OpenExistingFile", null, Path.Combine(Path.Combine(dir, "Alpha"), "index.egp"));
+			Page().InsertHtml("<hr>");
+			Assert.Equal("index *", Page().Text);
+			Command("SaveAll", null);
+			Assert.Equal("index", Page().Text);
+			Assert.Contains("<hr>", File.ReadAllText(Path.Combine(Path.Combine(dir, "Alpha"), "index.html")));
+		}
+
+		[Fact]
+		public void CloseAllDocumentsThenShowStartPage()
+		{
+			Start();
+			Call("OpenExistingProject", null, Project("Alpha"));
+			Call("OpenExistingFile", null, Path.Combine(Path.Combine(dir, "Alpha"), "index.egp"));
+			Assert.Equal(2, mw.MdiChildren.Length);
+			Command("CloseAllDocuments", null);
+			Assert.Empty(mw.MdiChildren);
+			Command("StartPage", null);
+			Assert.Equal("Start Page", mw.MdiChildren[0].Text);
+		}
+
+		[Fact]
+		public void ViewItemsToggleTheDockPanelsAndResetLayoutShowsThemAll()
+		{
+			Start();
+			Syncfusion.Windows.Forms.Tools.DockingManager dm = (Syncfusion.Windows.Forms.Tools.DockingManager)Field("dockingManager1");
+			string[] items = {"Toolbox", "ProjectExplorer", "Properties", "ActionBuilder"};
+			string[] panels = {"toolBox1", "projectExplorer1", "propertiesInspector1", "actionBuilder1"};
+			for (int i = 0; i < 4; i++)
+			{
+				Assert.True(((BarItem)Field(items[i])).Checked);
+				Command(items[i], null);
+				Assert.False(((BarItem)Field(items[i])).Checked);
+				Assert.False(dm.GetDockVisibility((Control)Field(panels[i])));
+			}
+			Command("ResetLayout", null);
+			for (int i = 0; i < 4; i++)
+			{
+				Assert.True(((BarItem)Field(items[i])).Checked);
+				Assert.True(dm.GetDockVisibility((Control)Field(panels[i])));
+			}
+		}
+
+		[Fact]
+		public void ExportWhenUnregisteredShowsTheLicenceMessageOnly()
+		{
+			Start();
+			Call("OpenExistingProject", null, Project("Alpha"));
+			Command("ExportProject", null);
+			Assert.Single(shown);
+			Assert.Equal("License Required", Shown(0));
+			Assert.False(Directory.Exists(Path.Combine(Path.Combine(dir, "Alpha"), "Export")));
+		}
+
+		[Fact]
+		public void AToolsMenuPlugInRunsOnTheOpenPage()
+		{
+			Start();
+			BarItem tool = ((ParentBarItem)Field("ToolsMenu")).Items[0];
+			Assert.Equal("Stamp the page", tool.Text);
+			Call("OpenExistingProject", null, Project("Alpha"));
+			Call("OpenExistingFile", null, Path.Combine(Path.Combine(dir, "Alpha"), "index.egp"));
+			Page().InsertHtml("<p>unsaved</p>");
+			Call("ToolsMenuHandler", null, tool, EventArgs.Empty);
+			Assert.Contains("<p>unsaved</p><hr id=\"tool1\"></body>", File.ReadAllText(Path.Combine(Path.Combine(dir, "Alpha"), "index.html")));
+		}
+
+		[Fact]
+		public void ExitClosesTheWindowAndKeepsTheOpenProjectInTheRecentList()
+		{
+			string a = Project("Alpha");
+			Start();
+			Call("OpenExistingProject", null, a);
+			// While an Updater runs (here a copy of sleep of that name) closing does not remind.
+			File.Copy("/bin/sleep", Path.Combine(dir, "Updater"));
+			System.Diagnostics.Process updater = System.Diagnostics.Process.Start(Path.Combine(dir, "Updater"), "60");
+			try
+			{
+				Command("Exit", null);
+			}
+			finally
+			{
+				updater.Kill();
+				updater.WaitForExit();
+			}
+			Assert.True(mw.IsDisposed);
+			Assert.Empty(shown);
+			Assert.Equal(a, Saved(Cfg("Settings.cfg"), "/settings/recent_projects/project"));
+		}
+	}
+}
