@@ -405,18 +405,7 @@ namespace Minotor.easyGen.UI
 			dom.Save (filename);
 			dom.Load (filename);
 
-			int id = 0;
-			foreach (XmlNode n in Preq.ProjectDom.SelectNodes("/project/pages/page"))
-			{
-				int i = int.Parse(n.Attributes["id"].Value);
-				id = (i > id) ? i : id;
-			}
-			id++;
-			XmlElement xPage = Preq.ProjectDom.CreateElement("page");
-			xPage.SetAttribute ("id", id.ToString());
-			xPage.SetAttribute ("modified", System.DateTime.Now.ToLongDateString());
-			xPage.InnerText = filename;
-			Preq.ProjectDom.SelectSingleNode("/project/pages").AppendChild(xPage);
+			int id = Minotor.easyGen.Import.Progress.AddPage (name, filename);
 			Preq.Save_ProjectDom();
 			return id;
 		}
