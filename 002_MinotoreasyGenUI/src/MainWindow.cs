@@ -1945,6 +1945,11 @@ namespace Minotor.easyGen.UI
 			Import.Enabled = true;
 			ExportProject.Enabled = true;
 			RecentPages.Enabled = true;
+			ExportLocations.Enabled = true;
+			AddBasicPage.Enabled = true;
+			AddBlankPage.Enabled = true;
+			AddPageTemplate.Enabled = true;
+			AddPageWizard.Enabled = true;
 		}
 
 		private void OpenExistingFile ()
