@@ -9,6 +9,23 @@ using Minotor.easyGen.UI;
 using Syncfusion.Windows.Forms.Tools.XPMenus;
 using Xunit;
 
+namespace Minotor.easyGen.PlugIns.Installer
+{
+	// Stands in for a plug-in's installer: unseen, it adds its action to the plug-in file in use.
+	public class Install
+	{
+		public DialogResult ShowDialog()
+		{
+			XmlElement a = Preq.PlugInsDom.CreateElement("action");
+			a.SetAttribute("name", "Mail");
+			a.SetAttribute("dll", typeof(Install).Assembly.Location);
+			Preq.PlugInsDom.SelectSingleNode("/plugins/actions").AppendChild(a);
+			Preq.Save_PlugInsDom();
+			return DialogResult.OK;
+		}
+	}
+}
+
 namespace Minotor.easyGen.Tests.UI
 {
 	// The jobs of the main window as Main joins them: commands through MainWindow.CommandHandler
@@ -21,6 +38,9 @@ namespace Minotor.easyGen.Tests.UI
 		private Answer answer;
 		private ArrayList shown = new ArrayList();
 		private int ticks;
+		private PlugInManager manager;
+		private MethodInvoker script;
+		private ArrayList lists = new ArrayList();
 
 		// Copies of the shipped config files (plus a Tools-menu plug-in from this assembly, the
 		// Tool of PageEditorTests) that the tests may change before Start.
@@ -385,6 +405,208 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.True(mw.IsDisposed);
 			Assert.Empty(shown);
 			Assert.Equal(a, Saved(Cfg("Settings.cfg"), "/settings/recent_projects/project"));
+		}
+
+		private static object Private(Type t, object o, string name)
+		{
+			return t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		private static void Click(Form f, string button)
+		{
+			((Button)Part(f, button)).PerformClick();
+		}
+
+		// The manager runs its script once its dialog loop runs; the dialogs it opens are answered
+		// as a user would: the .plgn file chosen, the removal confirmed, Mail put into the menu.
+		private void Manage(Form f)
+		{
+			if (f is PlugInManager)
+			{
+				manager = (PlugInManager)f;
+				f.BeginInvoke(script);
+			}
+			else if (f is CustomiseLists)
+			{
+				((ListBox)Private(typeof(CustomiseLists), f, "lb")).SelectedIndex = 3;
+				Click(f, "btnAdd");
+				Click(f, "btnOK");
+			}
+			else if (f.GetType().Name == "MessageBoxForm")
+			{
+				f.AcceptButton.PerformClick();
+			}
+			else
+			{
+				object d = Private(typeof(PlugInManager), manager, "openFileDialog1");
+				((Control)Private(typeof(FileDialog), d, "fileNameComboBox")).Text = Path.Combine(dir, "Mail.plgn");
+				((Button)Private(typeof(FileDialog), d, "openSaveButton")).PerformClick();
+			}
+		}
+
+		private void List()
+		{
+			SourceGrid.Grid grid = (SourceGrid.Grid)Part(manager, "grid1");
+			string names = "";
+			for (int r = 1; r < grid.Rows; r++)
+			{
+				names += grid[r, 0].Value + ",";
+			}
+			lists.Add(names);
+		}
+
+		private void AddAndRemove()
+		{
+			List();
+			Click(manager, "btnAdd");
+			List();
+			SourceGrid.Grid grid = (SourceGrid.Grid)Part(manager, "grid1");
+			grid.SetFocusCell(grid[1, 0]);
+			Click(manager, "btnRemove");
+			List();
+			manager.Close();
+		}
+
+		private void CustomiseAndClose()
+		{
+			Click(manager, "btnCustomise");
+			manager.Close();
+		}
+
+		// Add reloads the plug-in files from StartupPath, under the test host the SDK's folder:
+		// while the manager runs, links there lead to the temp copies.
+		private void Link(bool on)
+		{
+			foreach (string cfg in new string[] {"PlugIns.cfg", "PlugInManager.cfg"})
+			{
+				string at = Path.Combine(Application.StartupPath, cfg);
+				if (on)
+				{
+					System.Diagnostics.Process.Start("ln", "-s " + Cfg(cfg) + " " + at).WaitForExit();
+				}
+				else
+				{
+					File.Delete(at);
+				}
+			}
+			if (!on)
+			{
+				Assert.True(Preq.Load_PlugInsDom(Cfg("PlugIns.cfg")) && Preq.Load_PlugInManagerDom(Cfg("PlugInManager.cfg")));
+			}
+		}
+
+		[Fact]
+		public void PlugInsManagerListsAddsThroughTheInstallerAndRemoves()
+		{
+			string gone = Path.Combine(dir, "Gone.dll");
+			File.WriteAllText(gone, "");
+			Edit("PlugIns.cfg", "/plugins/datasources", "<datasource name=\"Gone\" dll=\"" + gone + "\"/>");
+			Edit("PlugInManager.cfg", "/plugin_manager/datasource", "<item name=\"Gone\">Gone</item>");
+			File.Copy(typeof(MainWindowTests).Assembly.Location, Path.Combine(dir, "Mail.plgn"));
+			Start();
+			script = new MethodInvoker(AddAndRemove);
+			Link(true);
+			try
+			{
+				Command("PlugInsManager", new Answer(Manage));
+			}
+			finally
+			{
+				Link(false);
+			}
+			Assert.Equal(new string[] {"Gone,Stamp,Form,Text Box,Check Box,Radio Button,List,Button,", "Gone,Stamp,Mail,Form,Text Box,Check Box,Radio Button,List,Button,",
+				"Stamp,Mail,Form,Text Box,Check Box,Radio Button,List,Button,"}, lists.ToArray());
+			Assert.False(File.Exists(gone));
+			Assert.Equal(3, shown.Count);
+			Assert.Null(Saved(Cfg("PlugInManager.cfg"), "/plugin_manager/datasource/item"));
+			Assert.Equal("Mail", Saved(Cfg("PlugIns.cfg"), "/plugins/actions/action/@name"));
+		}
+
+		[Fact]
+		public void CustomiseMenusPutsTheNewActionIntoTheActionBuilder()
+		{
+			Edit("PlugIns.cfg", "/plugins/actions", "<action name=\"Mail\" dll=\"" + typeof(MainWindowTests).Assembly.Location + "\"/>");
+			Start();
+			ToolStrip strip = (ToolStrip)((Control)Field("actionBuilder1")).Controls["toolStrip1"];
+			ToolStripMenuItem actions = (ToolStripMenuItem)((ToolStripDropDownItem)strip.Items["btnAdd"]).DropDownItems["menuActions"];
+			Assert.Empty(actions.DropDownItems);
+			script = new MethodInvoker(CustomiseAndClose);
+			Command("PlugInsManager", new Answer(Manage));
+			Assert.Equal("Mail", Saved(Cfg("PlugInManager.cfg"), "/plugin_manager/actions/item[@name='Mail']"));
+			Assert.Equal("Mail", actions.DropDownItems[0].Text);
+		}
+
+		private static void Browse(Browser b, string item)
+		{
+			typeof(Browser).GetMethod("CommandHandler", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] {Private(typeof(Browser), b, item), EventArgs.Empty});
+			Pump();
+		}
+
+		private void Go(Browser b, string title)
+		{
+			string page = Path.Combine(dir, title + ".html");
+			File.WriteAllText(page, "<html><head><title>" + title + "</title></head><body>" + title + "</body></html>");
+			((ComboBoxBarItem)Private(typeof(Browser), b, "Address")).TextBoxValue = new Uri(page).AbsoluteUri;
+			Browse(b, "Go");
+		}
+
+		// Under the test host no easygen.ini lies beside StartupPath, so the item is disabled; the
+		// command itself is given as the enabled item would give it.
+		[Fact]
+		public void ShowBrowserOpensABrowserThatGoesBackAndForward()
+		{
+			Start();
+			Command("ShowBrowser", null);
+			Browser b = (Browser)mw.ActiveMdiChild;
+			Go(b, "First");
+			Go(b, "Second");
+			Assert.Equal("Second", b.Text);
+			Browse(b, "Back");
+			Assert.Equal("First", b.Text);
+			Assert.True(((BarItem)Private(typeof(Browser), b, "Forward")).Enabled);
+			Browse(b, "Forward");
+			Assert.Equal("Second", b.Text);
+		}
+
+		[Fact]
+		public void TheWindowListShowsTheOpenWindowsAndActivatesOne()
+		{
+			Start();
+			Command("ShowBrowser", null);
+			object list = Field("mdiListBarItem1");
+			foreach (ToolStripMenuItem menu in mw.MainMenuStrip.Items)
+			{
+				foreach (ToolStripItem marker in menu.DropDownItems)
+				{
+					if (marker.Tag == list)
+					{
+						menu.ShowDropDown();
+						int at = menu.DropDownItems.IndexOf(marker);
+						Assert.Equal("Start Page", menu.DropDownItems[at + 1].Text);
+						Assert.Equal("Browser", menu.DropDownItems[at + 2].Text);
+						menu.DropDownItems[at + 1].PerformClick();
+						menu.HideDropDown();
+						Assert.Equal("Start Page", mw.ActiveMdiChild.Text);
+						return;
+					}
+				}
+			}
+			Assert.Fail("no window list");
+		}
+
+		[Fact]
+		public void TheProjectDialogsOpenThroughTheirCommands()
+		{
+			Start();
+			Call("OpenExistingProject", null, Project("Alpha"));
+			string[] items = {"DataSourceManager", "ExportLocations", "ProjectSettings", "Import", "Options"};
+			Type[] forms = {typeof(Minotor.easyGen.DataSources.Manager), typeof(Minotor.easyGen.Export.Locations), typeof(ProjectSettings), typeof(ImportFiles), typeof(Options)};
+			for (int i = 0; i < items.Length; i++)
+			{
+				Command(items[i], null);
+				Assert.IsType(forms[i], shown[i]);
+			}
+			Assert.Equal(5, shown.Count);
 		}
 	}
 }
