@@ -12,6 +12,13 @@ namespace Minotor.easyGen.Tests
 {
 	public class PreqTests
 	{
+		private LowerCaseHash names = new LowerCaseHash();
+
+		private void AddHomeAgain()
+		{
+			names.Add("home", 3);
+		}
+
 		[Fact]
 		public void FailedLoadKeepsTheOldFilenameAndSaveUnescapesSpaces()
 		{
@@ -38,12 +45,11 @@ namespace Minotor.easyGen.Tests
 		[Fact]
 		public void PageNamesAreCaseInsensitiveAndLookedUpById()
 		{
-			LowerCaseHash names = new LowerCaseHash();
 			names.Add("Home", 1);
 			names.Add("About", 2);
 			Assert.True(names.Contains("HOME"));
 			Assert.Equal(2, names["about"]);
-			Assert.Throws<ArgumentException>(delegate { names.Add("home", 3); });
+			Assert.Throws<ArgumentException>(new Action(AddHomeAgain));
 
 			Preq.PageNames = names;
 			Assert.Equal("home", Preq.GetPageName(1));

@@ -41,6 +41,13 @@ namespace Minotor.easyGen.Tests
 
 		private string served;
 		private HttpListener listener;
+		// a build newer than the program's 2.1.0.0 core library
+		private const string List = "<updates><update><name>MinotoreasyGen.dll</name><description>core library</description><download>core.zip</download>"
+			+ "<version><major>2</major><minor>1</minor><build>1</build><revision>0</revision></version></update></updates>";
+		private Progress progress;
+		private Thread ui;
+		private bool offThread;
+		private int listed;
 
 		private void Serve()
 		{
@@ -55,8 +62,7 @@ namespace Minotor.easyGen.Tests
 			listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			served = "<updates><update><name>MinotoreasyGen.dll</name><description>core library</description><download>core.zip</download>"
-				+ "<version><major>0</major><minor>0</minor><build>1</build><revision>0</revision></version></update></updates>";
+			served = List;
 			Thread server = new Thread(new ThreadStart(Serve));
 			server.Start();
 			File.WriteAllText(Path.Combine(dir, "easygen.ini"), "[UPDATES]\nlist=http://127.0.0.1:" + port + "/updates.xml\n");
@@ -98,6 +104,77 @@ namespace Minotor.easyGen.Tests
 			Assert.True(upd.failed);
 			Assert.Equal("The Updater could not complete the operation because an error occurred: -", Lines(form)[0]);
 			form.Dispose();
+			Directory.Delete(dir, true);
+		}
+
+		// A line added off the form's thread shows as a new count seen there.
+		private void Listed(object sender, InvalidateEventArgs e)
+		{
+			int count = ((ListBox)sender).Items.Count;
+			offThread = offThread || (count != listed && Thread.CurrentThread != ui);
+			listed = count;
+		}
+
+		// Answers the worker's message boxes with OK on their own thread; closes the form once
+		// the worker has ended.
+		private void Answer(object sender, EventArgs e)
+		{
+			foreach (Form f in new ArrayList(Application.OpenForms))
+			{
+				if (f.GetType().Name == "MessageBoxForm" && f.Visible)
+				{
+					f.BeginInvoke(new MethodInvoker(f.AcceptButton.PerformClick));
+					return;
+				}
+			}
+			Thread worker = (Thread)typeof(Progress).GetField("m_WorkerThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(progress);
+			if (worker != null && !worker.IsAlive)
+			{
+				((System.Windows.Forms.Timer)sender).Stop();
+				progress.Close();
+			}
+		}
+
+		// The update job as Main runs it, with the list and FTP site of easygen.ini beside the
+		// program: its worker reports each line through the form's own thread, "All Done!" too.
+		[Fact]
+		public void TheUpdateJobListsEveryLineThroughTheFormsThread()
+		{
+			string dir = NewFolder();
+			int port = 20000 + new Random().Next(20000);
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			served = List;
+			Thread server = new Thread(new ThreadStart(Serve));
+			server.Start();
+			string ini = Path.Combine(Application.StartupPath, "easygen.ini");
+			string cfg = Path.Combine(Application.StartupPath, "PlugIns.cfg");
+			File.WriteAllText(ini, "[UPDATES]\nlist=http://127.0.0.1:" + port + "/updates.xml\nftp=127.0.0.1:1\n");
+			File.WriteAllText(cfg, "<plugins><extras><extra name=\"core\" dll=\"" + Path.Combine(dir, "MinotoreasyGen.dll") + "\"/></extras></plugins>");
+			try
+			{
+				progress = new Progress();
+				ui = Thread.CurrentThread;
+				progress.Controls["lstDetails"].Invalidated += new InvalidateEventHandler(Listed);
+				System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+				t.Interval = 200;
+				t.Tick += new EventHandler(Answer);
+				t.Start();
+				progress.ShowDialog();
+				t.Dispose();
+			}
+			finally
+			{
+				File.Delete(ini);
+				File.Delete(cfg);
+				server.Join();
+				listener.Stop();
+			}
+			string[] lines = Lines(progress);
+			Assert.Equal("Update found for core library", lines[0]);
+			Assert.Equal("All Done!", lines[lines.Length - 1]);
+			Assert.False(offThread);
 			Directory.Delete(dir, true);
 		}
 	}

@@ -8,7 +8,7 @@ using Minotor.easyGen;
 namespace Minotor.easyGen.Export
 {
 	/// <summary>
-	/// Writes every page of the project into one of its export locations.
+	/// Writes the pages of the project into one of its export locations.
 	/// </summary>
 	public class Export : System.Windows.Forms.Form
 	{
@@ -21,6 +21,8 @@ namespace Minotor.easyGen.Export
 
 		// the export paths, in the order of the Location list
 		private ArrayList paths = new ArrayList();
+		// the pages that are exported
+		private string pages = "/project/pages/page";
 
 		public Export()
 		{
@@ -48,11 +50,12 @@ namespace Minotor.easyGen.Export
 		}
 
 		/// <summary>
-		/// The evaluation project exports only to its own location.
+		/// The evaluation project exports only its own page (id 1), only to its own location.
 		/// </summary>
 		public void DemoMode()
 		{
 			cboLocation.Enabled = false;
+			pages = "/project/pages/page[@id='1']";
 		}
 
 		protected override void Dispose( bool disposing )
@@ -158,7 +161,7 @@ namespace Minotor.easyGen.Export
 			int written = 0;
 			Results.Items.Clear();
 			Results.Items.Add("Exporting to " + path);
-			foreach (XmlNode nPage in Preq.ProjectDom.SelectNodes("/project/pages/page"))
+			foreach (XmlNode nPage in Preq.ProjectDom.SelectNodes(pages))
 			{
 				string name = Path.GetFileNameWithoutExtension(nPage.InnerText);
 				try

@@ -158,7 +158,7 @@ namespace Minotor.easyGen.Import
 					string domFilename = Path.Combine(working, name + ".egp");
 					dom.Save(domFilename);
 
-					AddPage(name, domFilename);
+					Minotor.easyGen.UI.PageEditor.AddPage(name, domFilename);
 					Results.Items.Add(Path.GetFileName(file) + " imported as " + name);
 				}
 				catch (Exception ex)
@@ -186,27 +186,6 @@ namespace Minotor.easyGen.Import
 				unique = name + i++;
 			}
 			return unique;
-		}
-
-		/// <summary>
-		/// Adds /project/pages/page (next id, today's date, the .egp path) and the page name; returns the id.
-		/// </summary>
-		public static int AddPage(string name, string domFilename)
-		{
-			int id = 0;
-			foreach (XmlNode n in Preq.ProjectDom.SelectNodes("/project/pages/page"))
-			{
-				int i = int.Parse(n.Attributes["id"].Value);
-				id = (i > id) ? i : id;
-			}
-			id++;
-			XmlElement xPage = Preq.ProjectDom.CreateElement("page");
-			xPage.SetAttribute("id", id.ToString());
-			xPage.SetAttribute("modified", DateTime.Now.ToLongDateString());
-			xPage.InnerText = domFilename;
-			Preq.ProjectDom.SelectSingleNode("/project/pages").AppendChild(xPage);
-			Preq.PageNames[name] = id;
-			return id;
 		}
 	}
 }

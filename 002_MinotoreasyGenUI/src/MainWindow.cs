@@ -1757,7 +1757,10 @@ namespace Minotor.easyGen.UI
 							if (cform.GetType().Name=="PageEditor" || cform.GetType().Name=="Browser")
 							{
 								cform.Close();
-								cform.Dispose();
+								if (!cform.Visible)
+								{
+									cform.Dispose();
+								}
 							}
 						} 
 						catch {}

@@ -368,7 +368,8 @@ namespace Minotor.easyGen.UI
 				MessageBox.Show ("Please enter a name for the new page.", "New Page", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
-			if (Preq.PageNames.Contains(name))
+			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
+			if (Preq.PageNames.Contains(name) || File.Exists(Path.Combine(working, name + ".egp")) || File.Exists(Path.Combine(working, name + ".html")))
 			{
 				MessageBox.Show ("A page called '" + name + "' already exists in this project. Please choose another name.", "New Page", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
@@ -405,7 +406,7 @@ namespace Minotor.easyGen.UI
 			dom.Save (filename);
 			dom.Load (filename);
 
-			int id = Minotor.easyGen.Import.Progress.AddPage (name, filename);
+			int id = PageEditor.AddPage (name, filename);
 			Preq.Save_ProjectDom();
 			return id;
 		}

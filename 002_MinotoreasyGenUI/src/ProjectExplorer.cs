@@ -240,7 +240,8 @@ namespace Minotor.easyGen.UI
 				object id = Preq.PageNames[oldName];
 				Preq.PageNames.Remove (oldName.ToLower());
 				Preq.PageNames[newName] = id;
-				n.Text = n.Text.EndsWith(" *") ? newName + " *" : newName;
+				// a rename is an unsaved change of the page
+				n.Text = newName + " *";
 			}
 			if (opened.Contains(oldName.ToLower()))
 			{
@@ -325,6 +326,8 @@ namespace Minotor.easyGen.UI
 
 		private void menuNewFrom_Click(object sender, System.EventArgs e)
 		{
+			// the new page is based on the active page's source
+			OpenSelected();
 			XmlDocument dom = new XmlDocument();
 			dom.Load ((string)treeView1.SelectedNode.Tag);
 			StreamReader sr = new StreamReader (dom.SelectSingleNode("/page/source").InnerText);

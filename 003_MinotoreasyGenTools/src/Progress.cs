@@ -248,7 +248,7 @@ namespace Minotor.easyGen.Tools
 					// extract the files from the archives and write over current files
 					upd.ExtractFiles();
 					
-					AddString("All Done!",Brushes.Black);
+					this.Invoke(m_DelegateAddString,new object[]{"All Done!",Brushes.Black});
 					if(!upd.failed)
 					{
 						MessageBox.Show(this,"Updates have been installed, your copy of easyGen is now up-to-date!","Update Complete",MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -278,7 +278,7 @@ namespace Minotor.easyGen.Tools
 			}
 			
 			// Exit the thread function
-			ThreadFinished();
+			this.Invoke(m_DelegateThreadFinished,null);
 		}
 		
 		private void StopThread()

@@ -556,18 +556,7 @@ namespace Minotor.easyGen.UI
 			pageDom.SelectSingleNode("/page/name").InnerText = name;
 			pageDom.SelectSingleNode("/page/source").InnerText = Path.Combine(working, name + ".html");
 			pageProperties.Name = name;
-
-			int id = 0;
-			foreach (XmlNode n in Preq.ProjectDom.SelectNodes("/project/pages/page"))
-			{
-				id = Math.Max(id, int.Parse(n.Attributes["id"].Value));
-			}
-			pageId = id + 1;
-			XmlElement xPage = Preq.ProjectDom.CreateElement("page");
-			xPage.SetAttribute("id", pageId.ToString());
-			xPage.SetAttribute("modified", DateTime.Now.ToLongDateString());
-			xPage.InnerText = egp;
-			Preq.ProjectDom.SelectSingleNode("/project/pages").AppendChild(xPage);
+			pageId = AddPage(name, egp);
 			Preq.Save_ProjectDom();
 
 			WriteFile(Source, PageDocumentSource);
@@ -581,6 +570,27 @@ namespace Minotor.easyGen.UI
 			{
 				PageSavedAs(this, new PageSavedAsEventArgs(oldName, pageId, name, egp));
 			}
+		}
+
+		/// <summary>
+		/// Adds /project/pages/page (next id, today's date, the .egp path) and the page name; returns the id.
+		/// </summary>
+		public static int AddPage(string name, string domFilename)
+		{
+			int id = 0;
+			foreach (XmlNode n in Preq.ProjectDom.SelectNodes("/project/pages/page"))
+			{
+				int i = int.Parse(n.Attributes["id"].Value);
+				id = (i > id) ? i : id;
+			}
+			id++;
+			XmlElement xPage = Preq.ProjectDom.CreateElement("page");
+			xPage.SetAttribute("id", id.ToString());
+			xPage.SetAttribute("modified", DateTime.Now.ToLongDateString());
+			xPage.InnerText = domFilename;
+			Preq.ProjectDom.SelectSingleNode("/project/pages").AppendChild(xPage);
+			Preq.PageNames[name] = id;
+			return id;
 		}
 
 		private void SaveTemplate(string name)
@@ -840,6 +850,7 @@ namespace Minotor.easyGen.UI
 			{
 				Warn("warn_id", ref idWarned, "Changing or removing the ID of an element in the HTML breaks the actions and scripts attached to it.");
 				ShowSource(html.DocumentNode.OuterHtml);
+				txtSource.Focus();
 				editMode = 1;
 			}
 			else

@@ -43,6 +43,10 @@ namespace Syncfusion.Windows.Forms.Tools
 		private ArrayList order = new ArrayList();
 		private Panel left;
 		private Panel right;
+		private MemoryStream dockLayoutStream;
+		private ImageList imageList;
+		private bool persistState;
+		private bool themesEnabled;
 
 		public event DockVisibilityChangedEventHandler DockVisibilityChanged;
 
@@ -57,10 +61,29 @@ namespace Syncfusion.Windows.Forms.Tools
 			set { host = value; }
 		}
 
-		public MemoryStream DockLayoutStream { get; set; }
-		public ImageList ImageList { get; set; }
-		public bool PersistState { get; set; }
-		public bool ThemesEnabled { get; set; }
+		public MemoryStream DockLayoutStream
+		{
+			get { return dockLayoutStream; }
+			set { dockLayoutStream = value; }
+		}
+
+		public ImageList ImageList
+		{
+			get { return imageList; }
+			set { imageList = value; }
+		}
+
+		public bool PersistState
+		{
+			get { return persistState; }
+			set { persistState = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 
 		public void BeginInit()
 		{
@@ -236,9 +259,20 @@ namespace Syncfusion.Windows.Forms.Tools
 		private ToolStrip strip;
 		private Form gone;
 		private Hashtable hooked = new Hashtable();
+		private bool useIconsInTabs;
+		private bool themesEnabled;
 
-		public bool UseIconsInTabs { get; set; }
-		public bool ThemesEnabled { get; set; }
+		public bool UseIconsInTabs
+		{
+			get { return useIconsInTabs; }
+			set { useIconsInTabs = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 
 		public void AttachToMdiContainer(Form mdiParent)
 		{
@@ -320,12 +354,48 @@ namespace Syncfusion.Windows.Forms.Tools
 
 	public class StatusBarAdv : Panel, ISupportInitialize
 	{
-		public Border3DStyle Border3DStyle { get; set; }
-		public Color BorderColor { get; set; }
-		public ButtonBorderStyle BorderSingle { get; set; }
-		public Rectangle CustomLayoutBounds { get; set; }
-		public Size Spacing { get; set; }
-		public bool ThemesEnabled { get; set; }
+		private Border3DStyle border3DStyle;
+		private Color borderColor;
+		private ButtonBorderStyle borderSingle;
+		private Rectangle customLayoutBounds;
+		private Size spacing;
+		private bool themesEnabled;
+
+		public Border3DStyle Border3DStyle
+		{
+			get { return border3DStyle; }
+			set { border3DStyle = value; }
+		}
+
+		public Color BorderColor
+		{
+			get { return borderColor; }
+			set { borderColor = value; }
+		}
+
+		public ButtonBorderStyle BorderSingle
+		{
+			get { return borderSingle; }
+			set { borderSingle = value; }
+		}
+
+		public Rectangle CustomLayoutBounds
+		{
+			get { return customLayoutBounds; }
+			set { customLayoutBounds = value; }
+		}
+
+		public Size Spacing
+		{
+			get { return spacing; }
+			set { spacing = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 
 		public void BeginInit()
 		{
@@ -339,22 +409,70 @@ namespace Syncfusion.Windows.Forms.Tools
 	/// <summary>A status bar panel showing its Text.</summary>
 	public class StatusBarAdvPanel : Label
 	{
+		private HorizontalAlignment alignment;
+		private Border3DStyle border3DStyle;
+		private Color borderColor;
+		private HorzFlowAlign hAlign;
+		private Size preferredSize;
+		private bool themesEnabled;
+
 		public StatusBarAdvPanel()
 		{
 			TextAlign = ContentAlignment.MiddleLeft;
 		}
 
-		public HorizontalAlignment Alignment { get; set; }
-		public Border3DStyle Border3DStyle { get; set; }
-		public Color BorderColor { get; set; }
-		public HorzFlowAlign HAlign { get; set; }
-		public new Size PreferredSize { get; set; }
-		public bool ThemesEnabled { get; set; }
+		public HorizontalAlignment Alignment
+		{
+			get { return alignment; }
+			set { alignment = value; }
+		}
+
+		public Border3DStyle Border3DStyle
+		{
+			get { return border3DStyle; }
+			set { border3DStyle = value; }
+		}
+
+		public Color BorderColor
+		{
+			get { return borderColor; }
+			set { borderColor = value; }
+		}
+
+		public HorzFlowAlign HAlign
+		{
+			get { return hAlign; }
+			set { hAlign = value; }
+		}
+
+		public new Size PreferredSize
+		{
+			get { return preferredSize; }
+			set { preferredSize = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 	}
 
 	public class GradientPanel : Panel
 	{
-		public Color BorderColor { get; set; }
-		public bool ThemesEnabled { get; set; }
+		private Color borderColor;
+		private bool themesEnabled;
+
+		public Color BorderColor
+		{
+			get { return borderColor; }
+			set { borderColor = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 	}
 }

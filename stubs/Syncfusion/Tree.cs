@@ -19,6 +19,8 @@ namespace Syncfusion.Windows.Forms.Tools
 	{
 		private TreeNodeAdv node;
 		private int[] leftImages = new int[0];
+		private bool showPlusMinus;
+		private bool themesEnabled;
 
 		public TreeNodeAdvStyleInfo()
 		{
@@ -29,8 +31,17 @@ namespace Syncfusion.Windows.Forms.Tools
 			this.node = node;
 		}
 
-		public bool ShowPlusMinus { get; set; }
-		public bool ThemesEnabled { get; set; }
+		public bool ShowPlusMinus
+		{
+			get { return showPlusMinus; }
+			set { showPlusMinus = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 
 		/// <summary>The first index is the node's image in the tree's LeftImageList.</summary>
 		public int[] LeftImageIndices
@@ -50,24 +61,66 @@ namespace Syncfusion.Windows.Forms.Tools
 
 	public class StyleNamePair
 	{
+		private string name;
+		private TreeNodeAdvStyleInfo style;
+
 		public StyleNamePair(string name, TreeNodeAdvStyleInfo style)
 		{
-			Name = name;
-			Style = style;
+			this.name = name;
+			this.style = style;
 		}
 
-		public string Name { get; set; }
-		public TreeNodeAdvStyleInfo Style { get; set; }
+		public string Name
+		{
+			get { return name; }
+			set { name = value; }
+		}
+
+		public TreeNodeAdvStyleInfo Style
+		{
+			get { return style; }
+			set { style = value; }
+		}
 	}
 
 	/// <summary>The tree's help text and tool tip boxes (designer properties only).</summary>
 	public class TreeTipControl : Label
 	{
-		public Syncfusion.Drawing.BrushInfo BackgroundColor { get; set; }
-		public Border3DStyle Border3DStyle { get; set; }
-		public ButtonBorderStyle BorderSingle { get; set; }
-		public bool IgnoreKeys { get; set; }
-		public int RestrictWidth { get; set; }
+		private Syncfusion.Drawing.BrushInfo backgroundColor;
+		private Border3DStyle border3DStyle;
+		private ButtonBorderStyle borderSingle;
+		private bool ignoreKeys;
+		private int restrictWidth;
+
+		public Syncfusion.Drawing.BrushInfo BackgroundColor
+		{
+			get { return backgroundColor; }
+			set { backgroundColor = value; }
+		}
+
+		public Border3DStyle Border3DStyle
+		{
+			get { return border3DStyle; }
+			set { border3DStyle = value; }
+		}
+
+		public ButtonBorderStyle BorderSingle
+		{
+			get { return borderSingle; }
+			set { borderSingle = value; }
+		}
+
+		public bool IgnoreKeys
+		{
+			get { return ignoreKeys; }
+			set { ignoreKeys = value; }
+		}
+
+		public int RestrictWidth
+		{
+			get { return restrictWidth; }
+			set { restrictWidth = value; }
+		}
 	}
 
 	public class TreeNodeAdvCollection : IEnumerable
@@ -166,6 +219,7 @@ namespace Syncfusion.Windows.Forms.Tools
 	public class TreeNodeAdvBeforeEditEventArgs : EventArgs
 	{
 		private TreeNodeAdv node;
+		private bool cancel;
 
 		public TreeNodeAdvBeforeEditEventArgs(TreeNodeAdv node)
 		{
@@ -177,7 +231,11 @@ namespace Syncfusion.Windows.Forms.Tools
 			get { return node; }
 		}
 
-		public bool Cancel { get; set; }
+		public bool Cancel
+		{
+			get { return cancel; }
+			set { cancel = value; }
+		}
 	}
 
 	public class TreeNodeAdvEditEventArgs : EventArgs
@@ -211,6 +269,15 @@ namespace Syncfusion.Windows.Forms.Tools
 		private ArrayList stylePairs = new ArrayList();
 		private TreeTipControl helpText = new TreeTipControl();
 		private TreeTipControl toolTip = new TreeTipControl();
+		private Color borderColor;
+		private bool enableIntelliMouse;
+		private int gutterSpace;
+		private bool horizontalThumbTrack;
+		private bool verticalThumbTrack;
+		private bool loadOnDemand;
+		private bool themesEnabled;
+		private bool transparentControls;
+		private int vScrollPos;
 
 		public event TreeViewAdvBeforeEditEventHandler BeforeEdit;
 		public event TreeNodeAdvEditEventHandler NodeEditorValidated;
@@ -257,15 +324,59 @@ namespace Syncfusion.Windows.Forms.Tools
 			get { return toolTip; }
 		}
 
-		public Color BorderColor { get; set; }
-		public bool EnableIntelliMouse { get; set; }
-		public int GutterSpace { get; set; }
-		public bool HorizontalThumbTrack { get; set; }
-		public bool VerticalThumbTrack { get; set; }
-		public bool LoadOnDemand { get; set; }
-		public bool ThemesEnabled { get; set; }
-		public bool TransparentControls { get; set; }
-		public int VScrollPos { get; set; }
+		public Color BorderColor
+		{
+			get { return borderColor; }
+			set { borderColor = value; }
+		}
+
+		public bool EnableIntelliMouse
+		{
+			get { return enableIntelliMouse; }
+			set { enableIntelliMouse = value; }
+		}
+
+		public int GutterSpace
+		{
+			get { return gutterSpace; }
+			set { gutterSpace = value; }
+		}
+
+		public bool HorizontalThumbTrack
+		{
+			get { return horizontalThumbTrack; }
+			set { horizontalThumbTrack = value; }
+		}
+
+		public bool VerticalThumbTrack
+		{
+			get { return verticalThumbTrack; }
+			set { verticalThumbTrack = value; }
+		}
+
+		public bool LoadOnDemand
+		{
+			get { return loadOnDemand; }
+			set { loadOnDemand = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
+
+		public bool TransparentControls
+		{
+			get { return transparentControls; }
+			set { transparentControls = value; }
+		}
+
+		public int VScrollPos
+		{
+			get { return vScrollPos; }
+			set { vScrollPos = value; }
+		}
 
 		public void BeginInit()
 		{

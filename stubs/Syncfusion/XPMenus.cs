@@ -146,14 +146,43 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		private ImageList imageList;
 		internal BarManager manager;
 		internal ArrayList views = new ArrayList();
+		private int categoryIndex;
+		private int mergeOrder;
+		private MenuMerge mergeType;
+		private ImageList largeImageList;
+		private PaintStyle paintStyle;
 
 		public event EventHandler Click;
 
-		public int CategoryIndex { get; set; }
-		public int MergeOrder { get; set; }
-		public MenuMerge MergeType { get; set; }
-		public ImageList LargeImageList { get; set; }
-		public PaintStyle PaintStyle { get; set; }
+		public int CategoryIndex
+		{
+			get { return categoryIndex; }
+			set { categoryIndex = value; }
+		}
+
+		public int MergeOrder
+		{
+			get { return mergeOrder; }
+			set { mergeOrder = value; }
+		}
+
+		public MenuMerge MergeType
+		{
+			get { return mergeType; }
+			set { mergeType = value; }
+		}
+
+		public ImageList LargeImageList
+		{
+			get { return largeImageList; }
+			set { largeImageList = value; }
+		}
+
+		public PaintStyle PaintStyle
+		{
+			get { return paintStyle; }
+			set { paintStyle = value; }
+		}
 
 		public string ID
 		{
@@ -220,7 +249,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		}
 
 		/// <summary>Raises Click with this item as the sender.</summary>
-		public void PerformClick()
+		internal void PerformClick()
 		{
 			if (Click != null) Click(this, EventArgs.Empty);
 		}
@@ -301,8 +330,13 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 	{
 		private string value = "";
 		private StringCollection choices = new StringCollection();
+		private int minWidth;
 
-		public int MinWidth { get; set; }
+		public int MinWidth
+		{
+			get { return minWidth; }
+			set { minWidth = value; }
+		}
 
 		public StringCollection ChoiceList
 		{
@@ -354,16 +388,27 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		private BarStyle style = BarStyle.AllowQuickCustomizing | BarStyle.RotateWhenVertical | BarStyle.Visible | BarStyle.DrawDragBorder;
 		private BarItems items;
 		private IntList separators = new IntList();
+		private string barName;
+		private BarManager manager;
 
 		public Bar(BarManager manager, string barName)
 		{
-			Manager = manager;
-			BarName = barName;
+			this.manager = manager;
+			this.barName = barName;
 			items = new BarItems(this);
 		}
 
-		public string BarName { get; set; }
-		public BarManager Manager { get; set; }
+		public string BarName
+		{
+			get { return barName; }
+			set { barName = value; }
+		}
+
+		public BarManager Manager
+		{
+			get { return manager; }
+			set { manager = value; }
+		}
 
 		public BarItems Items
 		{
@@ -403,6 +448,12 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		private ArrayList bars = new ArrayList();
 		private StringCollection categories = new StringCollection();
 		private IntList ignored = new IntList();
+		private string currentBaseFormType;
+		private ImageList imageList;
+		private ImageList largeImageList;
+		private MemoryStream barPositionInfo;
+		private bool resetCustomization;
+		private bool themesEnabled;
 
 		// Rebuilding the menus from inside a menu item's Click would pull the clicked item away
 		// under the tool strip, so such rebuilds wait until the click is over.
@@ -442,12 +493,41 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 			get { return ignored; }
 		}
 
-		public string CurrentBaseFormType { get; set; }
-		public ImageList ImageList { get; set; }
-		public ImageList LargeImageList { get; set; }
-		public MemoryStream BarPositionInfo { get; set; }
-		public bool ResetCustomization { get; set; }
-		public bool ThemesEnabled { get; set; }
+		public string CurrentBaseFormType
+		{
+			get { return currentBaseFormType; }
+			set { currentBaseFormType = value; }
+		}
+
+		public ImageList ImageList
+		{
+			get { return imageList; }
+			set { imageList = value; }
+		}
+
+		public ImageList LargeImageList
+		{
+			get { return largeImageList; }
+			set { largeImageList = value; }
+		}
+
+		public MemoryStream BarPositionInfo
+		{
+			get { return barPositionInfo; }
+			set { barPositionInfo = value; }
+		}
+
+		public bool ResetCustomization
+		{
+			get { return resetCustomization; }
+			set { resetCustomization = value; }
+		}
+
+		public bool ThemesEnabled
+		{
+			get { return themesEnabled; }
+			set { themesEnabled = value; }
+		}
 
 		public void BeginInit()
 		{

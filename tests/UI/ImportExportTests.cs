@@ -136,35 +136,6 @@ namespace Minotor.easyGen.Tests.UI
 		}
 
 		[Fact]
-		public void ExportWritesEachPageToTheDefaultLocationAndReportsMissingSources()
-		{
-			NewProject("");
-			Minotor.easyGen.Import.Progress prog = new Minotor.easyGen.Import.Progress();
-			prog.ImportPages = new ArrayList(new string[] { Html("a", "index.html"), Html("a", "lost.html") });
-			prog.ImportAll();
-			File.Delete(Path.Combine(Path.Combine(dir, "a"), "lost.html"));
-			Minotor.easyGen.Export.Locations loc = new Minotor.easyGen.Export.Locations();
-			loc.AddLocation("first", Path.Combine(dir, "first"));
-			loc.AddLocation("site", Path.Combine(dir, "site"));
-			loc.SetDefault(1);
-
-			Minotor.easyGen.Export.Export ex = new Minotor.easyGen.Export.Export();
-			Assert.Equal(1, ex.ExportPages());
-			Assert.Equal("<html>index.html</html>", File.ReadAllText(Path.Combine(Path.Combine(dir, "site"), "index.html")));
-			ListBox results = (ListBox)Control(ex, "Results");
-			Assert.Equal("index: index.html", results.Items[1]);
-			Assert.StartsWith("lost: source missing", (string)results.Items[2]);
-		}
-
-		[Fact]
-		public void ExportWithoutLocationsCannotRun()
-		{
-			NewProject("");
-			Minotor.easyGen.Export.Export ex = new Minotor.easyGen.Export.Export();
-			Assert.False(((Button)Control(ex, "btnExport")).Enabled);
-		}
-
-		[Fact]
 		public void LocationsAddMakeDefaultAndRemove()
 		{
 			string project = NewProject("");

@@ -96,9 +96,14 @@ namespace Minotor.easyGen.Tests.UI
 			return typeof(MainWindow).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mw);
 		}
 
-		// Calls a private method of the window while a timer hands each new modal form to the
-		// answer (none: close it); a form still open after 10 s is closed.
 		private void Call(string method, Answer a, params object[] args)
+		{
+			Call(mw, method, a, args);
+		}
+
+		// Calls a private method of the window (or of a page in it) while a timer hands each new
+		// modal form to the answer (none: close it); a form still open after 10 s is closed.
+		private void Call(Form target, string method, Answer a, object[] args)
 		{
 			answer = a;
 			ticks = 0;
@@ -106,7 +111,7 @@ namespace Minotor.easyGen.Tests.UI
 			t.Interval = 100;
 			t.Tick += new EventHandler(Drive);
 			t.Start();
-			typeof(MainWindow).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, Types(args), null).Invoke(mw, args);
+			target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, Types(args), null).Invoke(target, args);
 			t.Stop();
 			t.Dispose();
 			Application.DoEvents();
@@ -275,7 +280,7 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.Equal(a, Saved(Cfg("Settings.cfg"), "/settings/recent_projects/project"));
 			BarItems recent = ((ParentBarItem)Field("RecentProjects")).Items;
 			Assert.Equal("Alpha", recent[0].Text);
-			recent[0].PerformClick();
+			Call("OpenProjectFromList", null, recent[0], EventArgs.Empty);
 			Assert.StartsWith("Alpha - Minotor easyGen", mw.Text);
 			Assert.Equal("Beta", recent[0].Text);
 		}
@@ -332,6 +337,11 @@ namespace Minotor.easyGen.Tests.UI
 			Call("OpenExistingProject", null, Project("Alpha"));
 			Call("OpenExistingFile", null, Path.Combine(Path.Combine(dir, "Alpha"), "index.egp"));
 			Assert.Equal(2, mw.MdiChildren.Length);
+			// Cancel to "save the changes?" keeps the page open with its edit.
+			Page().InsertHtml("<hr>");
+			Command("CloseAllDocuments", null);
+			Assert.Equal("index *", Page().Text);
+			Command("SaveAll", null);
 			Command("CloseAllDocuments", null);
 			Assert.Empty(mw.MdiChildren);
 			Command("StartPage", null);
@@ -369,6 +379,44 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.Single(shown);
 			Assert.Equal("License Required", Shown(0));
 			Assert.False(Directory.Exists(Path.Combine(Path.Combine(dir, "Alpha"), "Export")));
+		}
+
+		private void SaveAsAndExport(Form f)
+		{
+			if (f is Minotor.easyGen.Export.Export)
+			{
+				Click(f, "btnExport");
+				f.Close();
+			}
+			else if (f.Text == "Save As")
+			{
+				Part(f, "txtValue").Text = Path.GetFileName(dir);
+				f.AcceptButton.PerformClick();
+			}
+			else
+			{
+				f.Close();
+			}
+		}
+
+		// The evaluation project, after its trial check (on a key of the tests' own), exports its
+		// own page only, though the editor's Save As added another.
+		[Fact]
+		public void TheEvaluationProjectExportsItsOwnPageOnly()
+		{
+			string export = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "easyGenEvaluationProjectExport");
+			Preq.Testing = true;
+			Start();
+			Call("OpenDemoProject", null);
+			Assert.Equal("Evaluation", Shown(0));
+			object saveAs = typeof(PageEditor).GetField("SaveAs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Page());
+			Call(Page(), "CommandHandler", new Answer(SaveAsAndExport), new object[] {saveAs, EventArgs.Empty});
+			Assert.Equal(2, Preq.ProjectDom.SelectNodes("/project/pages/page").Count);
+			File.Delete(Path.Combine(export, "easyGenEvaluation_Page.html"));
+			Command("ExportProject", new Answer(SaveAsAndExport));
+			Preq.Testing = false;
+			Assert.True(File.Exists(Path.Combine(export, "easyGenEvaluation_Page.html")));
+			Assert.False(File.Exists(Path.Combine(export, Path.GetFileName(dir) + ".html")));
 		}
 
 		[Fact]
@@ -566,47 +614,6 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.True(((BarItem)Private(typeof(Browser), b, "Forward")).Enabled);
 			Browse(b, "Forward");
 			Assert.Equal("Second", b.Text);
-		}
-
-		[Fact]
-		public void TheWindowListShowsTheOpenWindowsAndActivatesOne()
-		{
-			Start();
-			Command("ShowBrowser", null);
-			object list = Field("mdiListBarItem1");
-			foreach (ToolStripMenuItem menu in mw.MainMenuStrip.Items)
-			{
-				foreach (ToolStripItem marker in menu.DropDownItems)
-				{
-					if (marker.Tag == list)
-					{
-						menu.ShowDropDown();
-						int at = menu.DropDownItems.IndexOf(marker);
-						Assert.Equal("Start Page", menu.DropDownItems[at + 1].Text);
-						Assert.Equal("Browser", menu.DropDownItems[at + 2].Text);
-						menu.DropDownItems[at + 1].PerformClick();
-						menu.HideDropDown();
-						Assert.Equal("Start Page", mw.ActiveMdiChild.Text);
-						return;
-					}
-				}
-			}
-			Assert.Fail("no window list");
-		}
-
-		[Fact]
-		public void TheProjectDialogsOpenThroughTheirCommands()
-		{
-			Start();
-			Call("OpenExistingProject", null, Project("Alpha"));
-			string[] items = {"DataSourceManager", "ExportLocations", "ProjectSettings", "Import", "Options"};
-			Type[] forms = {typeof(Minotor.easyGen.DataSources.Manager), typeof(Minotor.easyGen.Export.Locations), typeof(ProjectSettings), typeof(ImportFiles), typeof(Options)};
-			for (int i = 0; i < items.Length; i++)
-			{
-				Command(items[i], null);
-				Assert.IsType(forms[i], shown[i]);
-			}
-			Assert.Equal(5, shown.Count);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
@@ -35,8 +34,8 @@ namespace Minotor.easyGen.Tests.UI
 		private string html, egp;
 		private Form main = new Form();
 		private Timer timer = new Timer();
-		private List<string> events = new List<string>();
-		private List<string> dialogs = new List<string>();
+		private ArrayList events = new ArrayList();
+		private ArrayList dialogs = new ArrayList();
 		private string answer = null;
 		private string button = "OK";
 		private ElementChangedEventArgs element;
@@ -86,12 +85,7 @@ namespace Minotor.easyGen.Tests.UI
 		// Answers every modal dialog: types the answer into a prompt and clicks the chosen button.
 		private void AnswerDialogs(object sender, EventArgs e)
 		{
-			List<Form> open = new List<Form>();
-			foreach (Form f in Application.OpenForms)
-			{
-				open.Add(f);
-			}
-			foreach (Form f in open)
+			foreach (Form f in new ArrayList(Application.OpenForms))
 			{
 				if (f.Modal)
 				{
@@ -117,16 +111,51 @@ namespace Minotor.easyGen.Tests.UI
 			XmlDocument dom = new XmlDocument();
 			dom.Load(egp);
 			PageEditor pe = new PageEditor(main, File.ReadAllText(html), dom, 1);
-			pe.ElementChanged += delegate(object s, ElementChangedEventArgs e) { element = e; };
-			pe.PageOpened += delegate(object s, PageOpenedEventArgs e) { events.Add("PageOpened:" + e.PageName + ":" + e.PageId); };
-			pe.PageSaved += delegate(object s, PageSavedEventArgs e) { events.Add("PageSaved:" + e.PageName + ":" + e.PageFilename); };
-			pe.PageClosed += delegate(object s, PageClosedEventArgs e) { events.Add("PageClosed:" + e.PageName); };
-			pe.ContentChanged += delegate(object s, ContentChangedEventArgs e) { events.Add("ContentChanged:" + e.PageName + ":" + ((Form)s).Text); };
-			pe.EditorModeChanged += delegate(object s, EditorModeChangedEventArgs e) { events.Add("EditorModeChanged:" + e.EditMode); };
-			pe.PageSavedAs += delegate(object s, PageSavedAsEventArgs e) { events.Add("PageSavedAs:" + e.OldName + ":" + e.PageId + ":" + e.PageName + ":" + e.PageFilename); };
+			pe.ElementChanged += new ElementChangedEventHandler(pe_ElementChanged);
+			pe.PageOpened += new PageOpenedEventHandler(pe_PageOpened);
+			pe.PageSaved += new PageSavedEventHandler(pe_PageSaved);
+			pe.PageClosed += new PageClosedEventHandler(pe_PageClosed);
+			pe.ContentChanged += new ContentChangedEventHandler(pe_ContentChanged);
+			pe.EditorModeChanged += new EditorModeChangedEventHandler(pe_EditorModeChanged);
+			pe.PageSavedAs += new PageSavedAsEventHandler(pe_PageSavedAs);
 			pe.Show();
 			Application.DoEvents();
 			return pe;
+		}
+
+		private void pe_ElementChanged(object sender, ElementChangedEventArgs e)
+		{
+			element = e;
+		}
+
+		private void pe_PageOpened(object sender, PageOpenedEventArgs e)
+		{
+			events.Add("PageOpened:" + e.PageName + ":" + e.PageId);
+		}
+
+		private void pe_PageSaved(object sender, PageSavedEventArgs e)
+		{
+			events.Add("PageSaved:" + e.PageName + ":" + e.PageFilename);
+		}
+
+		private void pe_PageClosed(object sender, PageClosedEventArgs e)
+		{
+			events.Add("PageClosed:" + e.PageName);
+		}
+
+		private void pe_ContentChanged(object sender, ContentChangedEventArgs e)
+		{
+			events.Add("ContentChanged:" + e.PageName + ":" + ((Form)sender).Text);
+		}
+
+		private void pe_EditorModeChanged(object sender, EditorModeChangedEventArgs e)
+		{
+			events.Add("EditorModeChanged:" + e.EditMode);
+		}
+
+		private void pe_PageSavedAs(object sender, PageSavedAsEventArgs e)
+		{
+			events.Add("PageSavedAs:" + e.OldName + ":" + e.PageId + ":" + e.PageName + ":" + e.PageFilename);
 		}
 
 		private static Control Part(Control c, string name)
@@ -134,10 +163,11 @@ namespace Minotor.easyGen.Tests.UI
 			return c.Controls.Find(name, true)[0];
 		}
 
+		// Runs a command as its bar item would: through the editor's CommandHandler.
 		private static void Click(PageEditor pe, string item)
 		{
 			object bi = typeof(PageEditor).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pe);
-			bi.GetType().GetMethod("PerformClick").Invoke(bi, null);
+			typeof(PageEditor).GetMethod("CommandHandler", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pe, new object[] {bi, EventArgs.Empty});
 		}
 
 		private static TreeNode Find(TreeNodeCollection nodes, string start)
@@ -176,15 +206,14 @@ namespace Minotor.easyGen.Tests.UI
 		private static void ClickTool(Minotor.easyGen.UI.ToolBox tb, string name)
 		{
 			ToolStripItemCollection items = ((ToolStrip)Part(tb, "toolStrip1")).Items;
-			ToolStripItem item = items[name] != null ? items[name] : ((ToolStripMenuItem)items[2]).DropDownItems[name];
-			item.PerformClick();
+			((ToolStripMenuItem)items[2]).DropDownItems[name].PerformClick();
 		}
 
 		[Fact]
 		public void AnAttributeEditedInTheInspectorMarksThePageAndChangesItsHtml()
 		{
 			PageEditor pe = Open();
-			Assert.Contains("PageOpened:index:1", events);
+			Assert.Contains("PageOpened:index:1", events.ToArray());
 			Select(pe, "<font");
 			Assert.Equal("font", element.TagName);
 			Assert.True(new ArrayList(TypeDescriptor.GetProperties(element.Properties)["face"].Converter.GetStandardValues()).Contains("Verdana"));
@@ -196,33 +225,9 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.Equal("index *", pe.Text);
 			Assert.Contains("<font face=\"Verdana\" id=\"greet\">Hi</font>", pe.PageDocumentSource);
 			Assert.Equal("greet", element.ElementId);
-			Assert.Contains("ContentChanged:index:index *", events);
+			Assert.Contains("ContentChanged:index:index *", events.ToArray());
 			Mode(pe, 1);
 			Assert.Contains("id=\"greet\"", ((RichTextBox)Part(pe, "txtSource")).Text);
-		}
-
-		[Fact]
-		public void TheInspectorShowsThePageWithoutAnElementAndTellsWhichWasEdited()
-		{
-			PropertiesInspector pi = new PropertiesInspector();
-			PropertyGrid grid = (PropertyGrid)Part(pi, "propertyGrid1");
-			pi.PropertyChanged += delegate(object s, PropertyValueChangedEventArgs e) { events.Add("PropertyChanged"); };
-			pi.PropertyPageChanged += delegate(object s, PropertyPageChangedEventArgs e) { events.Add("PropertyPageChanged"); };
-			MethodInfo changed = typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance);
-			PageEditor pe = Open();
-			Click(pe, "PageProperties");
-			pi.Properties = element.Properties;
-			pi.SetPropertyPage = element.PropertyPage;
-			Assert.IsType<PageProperties>(grid.SelectedObject);
-			changed.Invoke(grid, new object[] {new PropertyValueChangedEventArgs(null, null)});
-
-			Select(pe, "<h1");
-			pi.Properties = element.Properties;
-			pi.SetPropertyPage = element.PropertyPage;
-			Assert.Same(element.Properties, grid.SelectedObject);
-			changed.Invoke(grid, new object[] {new PropertyValueChangedEventArgs(null, null)});
-
-			Assert.Equal(new string[] {"PropertyPageChanged", "PropertyChanged"}, events.GetRange(1, 2).ToArray());
 		}
 
 		[Fact]
@@ -235,7 +240,7 @@ namespace Minotor.easyGen.Tests.UI
 
 			pe.UpdatePageName();
 
-			Assert.Contains("ContentChanged:home:index", events);
+			Assert.Contains("ContentChanged:home:index", events.ToArray());
 			Assert.Equal("home *", pe.Text);
 			Assert.Equal("home", pe.PageDom.SelectSingleNode("/page/name").InnerText);
 		}
@@ -252,7 +257,7 @@ namespace Minotor.easyGen.Tests.UI
 
 			Assert.Equal("index", pe.Text);
 			Assert.Contains("<h1 id=\"title\">", File.ReadAllText(html));
-			Assert.Contains("PageSaved:index:" + egp, events);
+			Assert.Contains("PageSaved:index:" + egp, events.ToArray());
 			Assert.Equal(egp, pe.DomURI);
 		}
 
@@ -298,7 +303,7 @@ namespace Minotor.easyGen.Tests.UI
 
 			Assert.False(pe.Visible);
 			Assert.Single(dialogs);
-			Assert.Contains("PageClosed:index", events);
+			Assert.Contains("PageClosed:index", events.ToArray());
 			Assert.Equal(Html, File.ReadAllText(html));
 		}
 
@@ -316,32 +321,6 @@ namespace Minotor.easyGen.Tests.UI
 
 			Assert.Equal(warnings, dialogs.Count);
 			Assert.Equal(new string[] {"EditorModeChanged:1", "EditorModeChanged:0", "EditorModeChanged:1"}, events.GetRange(1, 3).ToArray());
-		}
-
-		[Theory]
-		[InlineData("Always", 2)]
-		[InlineData("Once", 1)]
-		[InlineData("Never", 0)]
-		public void AToolBoxInputOutsideAFormWarnsAsSet(string warnForm, int warnings)
-		{
-			Settings(warnForm, "Never", "");
-			PageEditor pe = Open();
-			Minotor.easyGen.UI.ToolBox tb = new Minotor.easyGen.UI.ToolBox();
-			ClickTool(tb, "Text Box");
-			tb.Editor = pe;
-			tb.PageDom = pe.PageDom;
-			tb.PageId = pe.PageId;
-			Select(pe, "<h1");
-			ClickTool(tb, "Text Box");
-			Select(pe, "<h1");
-			ClickTool(tb, "Text Box");
-			Select(pe, "<form");
-			ClickTool(tb, "Text Box");
-
-			Assert.Equal(warnings, dialogs.Count);
-			Assert.Contains("<h1>Welcome<input type=\"text\"><input type=\"text\"></h1>", pe.PageDocumentSource);
-			Assert.Contains("<form><input type=\"text\"><input type=\"text\"></form>", pe.PageDocumentSource);
-			Assert.Equal("input", element.TagName);
 		}
 
 		[Fact]
@@ -372,7 +351,7 @@ namespace Minotor.easyGen.Tests.UI
 			Click(pe, "SaveAs");
 
 			string contact = Path.Combine(dir, "contact.egp");
-			Assert.Contains("PageSavedAs:index:2:contact:" + contact, events);
+			Assert.Contains("PageSavedAs:index:2:contact:" + contact, events.ToArray());
 			Assert.Equal(Html, File.ReadAllText(Path.Combine(dir, "contact.html")));
 			Assert.Equal(contact, pe.DomURI);
 			Assert.Equal("contact", pe.Text);

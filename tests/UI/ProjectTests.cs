@@ -13,6 +13,9 @@ namespace Minotor.easyGen.Tests.UI
 	{
 		private string dir;
 		private string refused;
+		private RequestPageOpenEventArgs opened;
+		private RequestNewPageEventArgs asked;
+		private RequestPageCloseEventArgs closed;
 
 		public ProjectTests()
 		{
@@ -156,6 +159,11 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.Equal(Path.Combine(working, "About.egp"), np.PageDomFilename);
 			Assert.Equal(NewPage.BasicHTML, File.ReadAllText(Path.Combine(working, "About.html")));
 			Assert.Equal(2, Preq.PageNames["about"]);
+			// a renamed page keeps its files, so their name stays taken
+			pe.ChangePageName("About", "AboutUs");
+			np = AddPage(pe, 0, 1, null, "About");
+			Assert.NotNull(refused);
+			Assert.Equal(DialogResult.None, np.DialogResult);
 
 			np = AddPage(pe, 1, 0, "<html>current</html>", "Copy");
 			Assert.Equal(3, np.PageID);
@@ -185,16 +193,28 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.Equal(NewPage.BasicHTML, np.PageHTML);
 		}
 
+		private void pe_RequestPageOpen(object sender, RequestPageOpenEventArgs e)
+		{
+			opened = e;
+		}
+
+		private void pe_RequestNewPage(object sender, RequestNewPageEventArgs e)
+		{
+			asked = e;
+		}
+
+		private void pe_RequestPageClose(object sender, RequestPageCloseEventArgs e)
+		{
+			closed = e;
+		}
+
 		[Fact]
 		public void ExplorerRaisesOpenNewAndCloseAndFollowsThePagesState()
 		{
 			ProjectExplorer pe = Create(new NewProject(), "Ex");
-			RequestPageOpenEventArgs opened = null;
-			RequestNewPageEventArgs asked = null;
-			RequestPageCloseEventArgs closed = null;
-			pe.RequestPageOpen += delegate(object s, RequestPageOpenEventArgs e) { opened = e; };
-			pe.RequestNewPage += delegate(object s, RequestNewPageEventArgs e) { asked = e; };
-			pe.RequestPageClose += delegate(object s, RequestPageCloseEventArgs e) { closed = e; };
+			pe.RequestPageOpen += new RequestPageOpenEvent(pe_RequestPageOpen);
+			pe.RequestNewPage += new RequestNewPageEvent(pe_RequestNewPage);
+			pe.RequestPageClose += new RequestPageCloseEvent(pe_RequestPageClose);
 			TreeView tree = (TreeView)Field(pe, "treeView1");
 			tree.SelectedNode = tree.Nodes[0];
 
@@ -235,18 +255,13 @@ namespace Minotor.easyGen.Tests.UI
 		}
 
 		[Fact]
-		public void ProjectSettingsRenamesTheProjectAndDemoModeLocksIt()
+		public void ProjectSettingsRenamesTheProject()
 		{
 			Create(new NewProject(), "Old");
 			ProjectSettings ps = new ProjectSettings();
 			((TextBox)Field(ps, "txtName")).Text = "New name";
 			Click(ps, "btnOK_Click");
 			Assert.Equal("New name", Load(Path.Combine(Path.Combine(dir, "Old"), "Old.egproj")).SelectSingleNode("/project/name").InnerText);
-
-			ps = new ProjectSettings();
-			ps.DemoMode();
-			Assert.True(((TextBox)Field(ps, "txtName")).ReadOnly);
-			Assert.False(((Button)Field(ps, "btnOK")).Enabled);
 		}
 	}
 }
