@@ -39,8 +39,8 @@ namespace Minotor.easyGen.Tests
 			context.Response.Close();
 		}
 
-		private string served;
 		private HttpListener listener;
+		private Thread server;
 		// a build newer than the program's 2.1.0.0 core library
 		private const string List = "<updates><update><name>MinotoreasyGen.dll</name><description>core library</description><download>core.zip</download>"
 			+ "<version><major>2</major><minor>1</minor><build>1</build><revision>0</revision></version></update></updates>";
@@ -51,21 +51,26 @@ namespace Minotor.easyGen.Tests
 
 		private void Serve()
 		{
-			ServeOnce(listener, served);
+			ServeOnce(listener, List);
+		}
+
+		// Serves the list once on a port of 127.0.0.1; returns its address.
+		private string ServeList()
+		{
+			int port = 20000 + new Random().Next(20000);
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			server = new Thread(new ThreadStart(Serve));
+			server.Start();
+			return "http://127.0.0.1:" + port + "/updates.xml";
 		}
 
 		[Fact]
 		public void FindsANewerBuildOnTheListAndReplacesTheFileFromItsZip()
 		{
 			string dir = NewFolder();
-			int port = 20000 + new Random().Next(20000);
-			listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			served = List;
-			Thread server = new Thread(new ThreadStart(Serve));
-			server.Start();
-			File.WriteAllText(Path.Combine(dir, "easygen.ini"), "[UPDATES]\nlist=http://127.0.0.1:" + port + "/updates.xml\n");
+			File.WriteAllText(Path.Combine(dir, "easygen.ini"), "[UPDATES]\nlist=" + ServeList() + "\n");
 
 			Progress form = new Progress();
 			IntPtr handle = form.Handle;
@@ -141,16 +146,9 @@ namespace Minotor.easyGen.Tests
 		public void TheUpdateJobListsEveryLineThroughTheFormsThread()
 		{
 			string dir = NewFolder();
-			int port = 20000 + new Random().Next(20000);
-			listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			served = List;
-			Thread server = new Thread(new ThreadStart(Serve));
-			server.Start();
 			string ini = Path.Combine(Application.StartupPath, "easygen.ini");
 			string cfg = Path.Combine(Application.StartupPath, "PlugIns.cfg");
-			File.WriteAllText(ini, "[UPDATES]\nlist=http://127.0.0.1:" + port + "/updates.xml\nftp=127.0.0.1:1\n");
+			File.WriteAllText(ini, "[UPDATES]\nlist=" + ServeList() + "\nftp=127.0.0.1:1\n");
 			File.WriteAllText(cfg, "<plugins><extras><extra name=\"core\" dll=\"" + Path.Combine(dir, "MinotoreasyGen.dll") + "\"/></extras></plugins>");
 			try
 			{

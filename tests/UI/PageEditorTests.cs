@@ -116,7 +116,6 @@ namespace Minotor.easyGen.Tests.UI
 			pe.PageSaved += new PageSavedEventHandler(pe_PageSaved);
 			pe.PageClosed += new PageClosedEventHandler(pe_PageClosed);
 			pe.ContentChanged += new ContentChangedEventHandler(pe_ContentChanged);
-			pe.EditorModeChanged += new EditorModeChangedEventHandler(pe_EditorModeChanged);
 			pe.PageSavedAs += new PageSavedAsEventHandler(pe_PageSavedAs);
 			pe.Show();
 			Application.DoEvents();
@@ -146,11 +145,6 @@ namespace Minotor.easyGen.Tests.UI
 		private void pe_ContentChanged(object sender, ContentChangedEventArgs e)
 		{
 			events.Add("ContentChanged:" + e.PageName + ":" + ((Form)sender).Text);
-		}
-
-		private void pe_EditorModeChanged(object sender, EditorModeChangedEventArgs e)
-		{
-			events.Add("EditorModeChanged:" + e.EditMode);
 		}
 
 		private void pe_PageSavedAs(object sender, PageSavedAsEventArgs e)
@@ -206,7 +200,8 @@ namespace Minotor.easyGen.Tests.UI
 		private static void ClickTool(Minotor.easyGen.UI.ToolBox tb, string name)
 		{
 			ToolStripItemCollection items = ((ToolStrip)Part(tb, "toolStrip1")).Items;
-			((ToolStripMenuItem)items[2]).DropDownItems[name].PerformClick();
+			ToolStripItem item = items[name] != null ? items[name] : ((ToolStripMenuItem)items[2]).DropDownItems[name];
+			item.PerformClick();
 		}
 
 		[Fact]
@@ -311,16 +306,26 @@ namespace Minotor.easyGen.Tests.UI
 		[InlineData("Always", 2)]
 		[InlineData("Once", 1)]
 		[InlineData("Never", 0)]
-		public void EnteringHtmlModeWarnsAboutIdsAsSet(string warnId, int warnings)
+		public void AToolBoxInputOutsideAFormWarnsAsSet(string warnForm, int warnings)
 		{
-			Settings("Never", warnId, "");
+			Settings(warnForm, "Never", "");
 			PageEditor pe = Open();
-			Mode(pe, 1);
-			Mode(pe, 0);
-			Mode(pe, 1);
+			Minotor.easyGen.UI.ToolBox tb = new Minotor.easyGen.UI.ToolBox();
+			ClickTool(tb, "Text Box");
+			tb.Editor = pe;
+			tb.PageDom = pe.PageDom;
+			tb.PageId = pe.PageId;
+			Select(pe, "<h1");
+			ClickTool(tb, "Text Box");
+			Select(pe, "<h1");
+			ClickTool(tb, "Text Box");
+			Select(pe, "<form");
+			ClickTool(tb, "Text Box");
 
 			Assert.Equal(warnings, dialogs.Count);
-			Assert.Equal(new string[] {"EditorModeChanged:1", "EditorModeChanged:0", "EditorModeChanged:1"}, events.GetRange(1, 3).ToArray());
+			Assert.Contains("<h1>Welcome<input type=\"text\"><input type=\"text\"></h1>", pe.PageDocumentSource);
+			Assert.Contains("<form><input type=\"text\"><input type=\"text\"></form>", pe.PageDocumentSource);
+			Assert.Equal("input", element.TagName);
 		}
 
 		[Fact]
