@@ -417,6 +417,7 @@ namespace Minotor.easyGen.Tests.UI
 			Preq.Testing = false;
 			Assert.True(File.Exists(Path.Combine(export, "easyGenEvaluation_Page.html")));
 			Assert.False(File.Exists(Path.Combine(export, Path.GetFileName(dir) + ".html")));
+			File.Delete(Path.Combine(export, "easyGenEvaluation_Page.html"));
 		}
 
 		[Fact]
