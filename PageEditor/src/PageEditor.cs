@@ -545,13 +545,13 @@ namespace Minotor.easyGen.UI
 
 		private void SavePageAs(string name)
 		{
-			if (Preq.PageNames.Contains(name))
+			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
+			if (Preq.PageNames.Contains(name) || File.Exists(Path.Combine(working, name + ".egp")) || File.Exists(Path.Combine(working, name + ".html")))
 			{
 				MessageBox.Show("A page called '" + name + "' is already in the project.", "Save As", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
 			string oldName = PageName;
-			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
 			string egp = Path.Combine(working, name + ".egp");
 			pageDom.SelectSingleNode("/page/name").InnerText = name;
 			pageDom.SelectSingleNode("/page/source").InnerText = Path.Combine(working, name + ".html");
@@ -1194,6 +1194,12 @@ namespace Minotor.easyGen.UI
 			if (PageClosed != null)
 			{
 				PageClosed(this, new PageClosedEventArgs(PageName, pageDom));
+			}
+			// Mono activates the next page before this one raises PageClosed: join the dock panels to it again.
+			PageEditor active = MdiParent.ActiveMdiChild as PageEditor;
+			if (active != null && active != this)
+			{
+				active.OnActivated(EventArgs.Empty);
 			}
 		}
 		#endregion

@@ -348,6 +348,24 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.Equal("Start Page", mw.MdiChildren[0].Text);
 		}
 
+		// The page left open after the active one closes keeps the ToolBox.
+		[Fact]
+		public void ClosingTheActivePageLeavesTheToolBoxOnThePageLeftOpen()
+		{
+			Start();
+			Call("OpenExistingProject", null, Project("Alpha"));
+			Call("OpenExistingFile", null, Path.Combine(Path.Combine(dir, "Alpha"), "index.egp"));
+			PageEditor index = Page();
+			Command("NewPage", new Answer(NameAndOK));
+			object close = typeof(PageEditor).GetField("CloseDoc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Page());
+			Call(Page(), "CommandHandler", null, new object[] {close, EventArgs.Empty});
+			Assert.Same(index, Page());
+			ToolStrip tools = (ToolStrip)((Control)Field("toolBox1")).Controls.Find("toolStrip1", true)[0];
+			tools.Items["Form"].PerformClick();
+			Assert.Contains("<form>", index.PageDocumentSource.ToLower());
+			Assert.Equal("index *", index.Text);
+		}
+
 		[Fact]
 		public void ViewItemsToggleTheDockPanelsAndResetLayoutShowsThemAll()
 		{

@@ -351,6 +351,15 @@ namespace Minotor.easyGen.Tests.UI
 			Click(pe, "SaveAs");
 			Assert.Equal(new string[] {"Save As", "Save As"}, dialogs.ToArray());
 			Assert.Equal(1, Preq.ProjectDom.SelectNodes("/project/pages/page").Count);
+			// The files of a page renamed in the inspector keep its old name; they are not overwritten.
+			string before = File.ReadAllText(Path.Combine(dir, "p.egproj"));
+			File.WriteAllText(Path.Combine(dir, "home.html"), "home");
+			answer = "home";
+			Click(pe, "SaveAs");
+			Assert.Equal(4, dialogs.Count);
+			Assert.Equal("home", File.ReadAllText(Path.Combine(dir, "home.html")));
+			Assert.False(File.Exists(Path.Combine(dir, "home.egp")));
+			Assert.Equal(before, File.ReadAllText(Path.Combine(dir, "p.egproj")));
 
 			answer = "contact";
 			Click(pe, "SaveAs");
