@@ -368,8 +368,7 @@ namespace Minotor.easyGen.UI
 				MessageBox.Show ("Please enter a name for the new page.", "New Page", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
-			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
-			if (Preq.PageNames.Contains(name) || File.Exists(Path.Combine(working, name + ".egp")) || File.Exists(Path.Combine(working, name + ".html")))
+			if (PageEditor.PageExists(name))
 			{
 				MessageBox.Show ("A page called '" + name + "' already exists in this project. Please choose another name.", "New Page", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;

@@ -545,13 +545,13 @@ namespace Minotor.easyGen.UI
 
 		private void SavePageAs(string name)
 		{
-			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
-			if (Preq.PageNames.Contains(name) || File.Exists(Path.Combine(working, name + ".egp")) || File.Exists(Path.Combine(working, name + ".html")))
+			if (PageExists(name))
 			{
 				MessageBox.Show("A page called '" + name + "' is already in the project.", "Save As", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
 			string oldName = PageName;
+			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
 			string egp = Path.Combine(working, name + ".egp");
 			pageDom.SelectSingleNode("/page/name").InnerText = name;
 			pageDom.SelectSingleNode("/page/source").InnerText = Path.Combine(working, name + ".html");
@@ -570,6 +570,15 @@ namespace Minotor.easyGen.UI
 			{
 				PageSavedAs(this, new PageSavedAsEventArgs(oldName, pageId, name, egp));
 			}
+		}
+
+		/// <summary>
+		/// A page name is taken when the project has a page of that name or its .egp or .html is in the working folder.
+		/// </summary>
+		public static bool PageExists(string name)
+		{
+			string working = Preq.ProjectDom.SelectSingleNode("/project/working").InnerText;
+			return Preq.PageNames.Contains(name) || File.Exists(Path.Combine(working, name + ".egp")) || File.Exists(Path.Combine(working, name + ".html"));
 		}
 
 		/// <summary>
