@@ -93,6 +93,23 @@ namespace Minotor.easyGen.Tests
 			Assert.True(upd.ExtractFile("core library"));
 			Assert.Equal("new build", File.ReadAllText(Path.Combine(dir, "MinotoreasyGen.dll")));
 			Assert.False(File.Exists(zip));
+
+			// an archive whose entry fails its CRC check leaves the installed copy as it was
+			using(ZipOutputStream s = new ZipOutputStream(File.Create(zip)))
+			{
+				ZipEntry entry = new ZipEntry("MinotoreasyGen.dll");
+				entry.CompressionMethod = CompressionMethod.Stored;
+				s.PutNextEntry(entry);
+				byte[] data = Encoding.ASCII.GetBytes("broken build");
+				s.Write(data, 0, data.Length);
+			}
+			byte[] bytes = File.ReadAllBytes(zip);
+			bytes[Encoding.ASCII.GetString(bytes).IndexOf("broken build")] ^= 1;
+			File.WriteAllBytes(zip, bytes);
+			tmps["core library"] = zip;
+			Assert.False(upd.ExtractFile("core library"));
+			Assert.Equal("new build", File.ReadAllText(Path.Combine(dir, "MinotoreasyGen.dll")));
+			Assert.False(File.Exists(Path.Combine(dir, "MinotoreasyGen.bak")));
 			form.Dispose();
 			Directory.Delete(dir, true);
 		}

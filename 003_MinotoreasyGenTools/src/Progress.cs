@@ -36,6 +36,7 @@ namespace Minotor.easyGen.Tools
 		private Thread m_WorkerThread;
 		private ManualResetEvent m_EventStopThread;
 		private ManualResetEvent m_EventThreadStopped;
+		private ManualResetEvent m_EventRunThread = new ManualResetEvent(true);
 		
 		public DelegateAddString m_DelegateAddString;
 		public DelegateProgressIncrease m_DelegateProgressIncrease;
@@ -207,6 +208,10 @@ namespace Minotor.easyGen.Tools
 			
 			// First: find out which updates are needed
 			upd.ScanAssemblies();
+			if(UpdateStopped())
+			{
+				return;
+			}
 			
 			// Check to see if any updates were found
 			if (lstDetails.Items.Count > 0 && !upd.failed)
@@ -237,14 +242,30 @@ namespace Minotor.easyGen.Tools
 						foreach (Process proc in eg)
 						{
 							proc.CloseMainWindow();
-							proc.WaitForExit();
+							// easyGen may stay open (its user cancels the save prompt), so the
+							// wait also ends when the user cancels the update
+							while(!proc.WaitForExit(100))
+							{
+								if(m_EventStopThread.WaitOne(0, false))
+								{
+									return;
+								}
+							}
 							proc.Close();
 						}					
 					}
-					this.Update();
+					this.Invoke(new MethodInvoker(this.Update));
 					
+					if(UpdateStopped())
+					{
+						return;
+					}
 					// download the updates and save to temp directory
 					upd.DownloadFiles();			
+					if(UpdateStopped())
+					{
+						return;
+					}
 					// extract the files from the archives and write over current files
 					upd.ExtractFiles();
 					
@@ -279,6 +300,14 @@ namespace Minotor.easyGen.Tools
 			
 			// Exit the thread function
 			this.Invoke(m_DelegateThreadFinished,null);
+		}
+		
+		// The worker waits here while the user is asked whether to stop the update; true once
+		// the user has stopped it.
+		private bool UpdateStopped()
+		{
+			m_EventRunThread.WaitOne();
+			return m_EventStopThread.WaitOne(0, false);
 		}
 		
 		private void StopThread()
@@ -341,10 +370,11 @@ namespace Minotor.easyGen.Tools
 		{
 			if(btnOk.Text == "Cancel")
 			{
-				m_WorkerThread.Suspend();
+				m_EventRunThread.Reset();
 				if(DialogResult.Yes == MessageBox.Show("easyGen has not finished updating, stop update now?","Cancel Update",MessageBoxButtons.YesNo,MessageBoxIcon.Question))
 				{
-					m_WorkerThread.Resume();
+					m_EventStopThread.Set();
+					m_EventRunThread.Set();
 					StopThread();
 					this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 					this.Close();
@@ -352,7 +382,7 @@ namespace Minotor.easyGen.Tools
 				}
 				else
 				{
-					m_WorkerThread.Resume();
+					m_EventRunThread.Set();
 				}
 			}
 			else
@@ -378,6 +408,7 @@ namespace Minotor.easyGen.Tools
 			
 				// Draw the string
 				e.Graphics.DrawString(lstDetails.Items[e.Index].ToString(),drawFont,drawBrush,e.Bounds,StringFormat.GenericDefault);
+				drawFont.Dispose();
 			
 				// Draw Focus
 				e.DrawFocusRectangle();

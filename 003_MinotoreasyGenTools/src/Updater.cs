@@ -101,7 +101,8 @@ namespace Minotor.easyGen.Tools
 						}
 					}
 					catch {}
-				}			
+				}
+				plugReader.Close();
 				
 				//Update progress bar
 				m_form.Invoke(m_form.m_DelegateProgressMaximum,new object[]{files.Count});
@@ -304,47 +305,60 @@ namespace Minotor.easyGen.Tools
 			{				
 				if (Path.GetFileName(theEntry.Name)!= String.Empty) 
 				{
-					string ext = Path.GetExtension(keyFiles[ef].ToString());
+					string bak = Path.ChangeExtension(keyFiles[ef].ToString(), "bak");
 					
 					try
 					{
 						//try to backup/copy current assembly
-						File.Copy(keyFiles[ef].ToString(), keyFiles[ef].ToString().Replace(ext,"bak"),true);
+						File.Copy(keyFiles[ef].ToString(), bak,true);
 						
 						//IF we can replace it, then let's delete it
 						File.Delete(keyFiles[ef].ToString());
 
 						//create file for writing
 						streamOut = File.Create(keyFiles[ef].ToString());
-
-						//IF we can't create it, who cares about the file, we need to keep a
-						//functioning copy of the software installed...
-						File.Delete(keyFiles[ef].ToString().Replace(ext,"bak"));
 					}
 					catch
 					{
 						//this means the file extraction and replace failed
+						s.Close();
 						return false;
 					}
 			
 					//write file
 					int size = 2048;
 					byte[] data = new byte[2048];
-					while (true) 
+					try
 					{
-						size = s.Read(data, 0, data.Length);
-						if (size > 0) 
+						while (true) 
 						{
-							streamOut.Write(data, 0, size);
-						} 
-						else 
-						{
-							break;
+							size = s.Read(data, 0, data.Length);
+							if (size > 0) 
+							{
+								streamOut.Write(data, 0, size);
+							} 
+							else 
+							{
+								break;
+							}
 						}
+					}
+					catch
+					{
+						//the archive could not be read, so the backup goes back in place of
+						//the part written: we need to keep a functioning copy of the software installed...
+						streamOut.Close();
+						s.Close();
+						File.Copy(bak, keyFiles[ef].ToString(), true);
+						File.Delete(bak);
+						return false;
 					}
 					
 					//Close the archive
 					streamOut.Close();
+
+					//the new copy is written, so the backup is no longer needed
+					File.Delete(bak);
 				}
 			}
 			//Close archive stream
