@@ -482,13 +482,18 @@ namespace Minotor.easyGen.UI
 			object EmptyValue = "";
 			
 			// if it is a valid URL
-			if(doc.StartsWith("http://") == true)
+			if(doc.StartsWith("http://") == true || doc.StartsWith("https://") == true)
 			{
 				AxWebBrowser.Navigate(doc,ref EmptyValue, ref EmptyValue, ref EmptyValue, ref EmptyValue);
 			}
 			else
 			{		
 				AxWebBrowser.Navigate("about:blank",ref EmptyValue, ref EmptyValue, ref EmptyValue, ref EmptyValue);
+				// the blank page loads asynchronously: its document is there once the control is no longer busy
+				while(AxWebBrowser.Busy)
+				{
+					Application.DoEvents();
+				}
 				mshtml.IHTMLDocument2 doc2;
 				doc2 =(mshtml.IHTMLDocument2) AxWebBrowser.Document;
 				doc2.write(new object[] { doc} );
@@ -526,7 +531,7 @@ namespace Minotor.easyGen.UI
 		private void AxWebBrowser_CommandStateChange(object sender, AxSHDocVw.DWebBrowserEvents2_CommandStateChangeEvent e)
 		{
 			// CommandStateChange reports 2 for Back and 1 for Forward; e.enable says whether that
-			// history direction exists.
+			// history direction exists. -1 asks for the state of every command.
 			if(e.command == 2)
 			{
 				Back.Enabled = e.enable;
@@ -535,21 +540,26 @@ namespace Minotor.easyGen.UI
 			{
 				Forward.Enabled = e.enable;
 			}
-			if(e.command == 0)
+			if(e.command == -1)
 			{
-				// QueryStatusWB returns OLECMDF flags, so this is SUPPORTED (1) plus ENABLED (2),
-				// i.e. 3; any extra flag, such as 7 with LATCHED, fails the equality.
+				// QueryStatusWB returns OLECMDF flags, compared as a number with SUPPORTED (1) plus
+				// ENABLED (2), i.e. 3; any extra flag, such as 7 with LATCHED, fails the equality.
 				int status = Convert.ToInt32(SHDocVw.OLECMDF.OLECMDF_ENABLED) + Convert.ToInt32(SHDocVw.OLECMDF.OLECMDF_SUPPORTED);
-				bool IsRefreshEnabled = status.Equals(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_REFRESH) );
+				bool IsRefreshEnabled = status.Equals(Convert.ToInt32(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_REFRESH)) );
 				
 				RefreshBrowser.Enabled = IsRefreshEnabled;
 				Stop.Enabled = AxWebBrowser.Busy;
-                Print.Enabled = status.Equals(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_PRINT));
+                Print.Enabled = status.Equals(Convert.ToInt32(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_PRINT)));
 			}
 		}
 
 		private void AxWebBrowser_DocumentComplete(object sender, AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEvent e)
 		{
+			// each frame of the page completes too; only the page itself is shown and kept
+			if(e.pDisp != AxWebBrowser.GetOcx())
+			{
+				return;
+			}
 			string strURL = e.uRL.ToString();
 
 			Address.TextBoxValue = e.uRL.ToString();

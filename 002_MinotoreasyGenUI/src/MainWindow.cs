@@ -2517,13 +2517,14 @@ namespace Minotor.easyGen.UI
 						System.Net.WebProxy myProxy = new System.Net.WebProxy(host + ":" + port + "/", bypass);
 						wReq.Proxy = myProxy;
 					} 
-					wReq.Timeout=100000000;
+					wReq.Timeout=10000;
 					wResp = (System.Net.HttpWebResponse) wReq.GetResponse();
 					
 					if (wResp.StatusCode == System.Net.HttpStatusCode.OK) 
 					{
 						funcReturn = true;
 					}
+					wResp.Close();
 				} 
 				catch (System.Net.WebException)
 				{
@@ -2695,9 +2696,10 @@ namespace Minotor.easyGen.UI
 
 			if (this.IsConnected)
 			{
+				XmlTextReader reader = null;
 				try
 				{
-					XmlTextReader reader = new XmlTextReader ("http://www.webeditor.example/eg2_cfg/egn2notes.xml");
+					reader = new XmlTextReader ("http://www.webeditor.example/eg2_cfg/egn2notes.xml");
 					reader.DtdProcessing = DtdProcessing.Ignore;
 					string id = string.Empty;
 					bool foundtext = false;
@@ -2713,7 +2715,7 @@ namespace Minotor.easyGen.UI
 							IHTMLElement entry = ((DispHTMLDocument)hDoc).getElementById (id);
 							if (entry != null)
 							{
-								entry.innerHTML = reader.Value;
+								entry.innerText = reader.Value;
 							}
 							foundtext = true;
 							id = string.Empty;
@@ -2722,6 +2724,13 @@ namespace Minotor.easyGen.UI
 				} 
 				catch (Exception)
 				{}
+				finally
+				{
+					if (reader != null)
+					{
+						reader.Close();
+					}
+				}
 			}
 		}
 

@@ -633,6 +633,8 @@ namespace Minotor.easyGen.UI
 					Fonts.Items.Add(EachName.Trim());
 			}
 			EditFonts.Enabled = true;
+			// The new list has no font selected, so Remove waits for one to be picked.
+			RemoveFont.Enabled = false;
 		}
 		#endregion
 		#region RemoveFont_Click
@@ -783,6 +785,7 @@ namespace Minotor.easyGen.UI
 		{
 			Proxy pxy = new Proxy();
 			pxy.ShowDialog(this);
+			pxy.Dispose();
 		}
 	}
 	#endregion

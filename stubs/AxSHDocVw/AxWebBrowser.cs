@@ -43,7 +43,7 @@ namespace AxSHDocVw
 
 	public class DWebBrowserEvents2_CommandStateChangeEvent
 	{
-		// 1 forward, 2 back; enable tells whether history lies that way.
+		// 1 forward, 2 back (enable tells whether history lies that way); -1 every command.
 		public int command;
 		public bool enable;
 
@@ -56,10 +56,12 @@ namespace AxSHDocVw
 
 	public class DWebBrowserEvents2_DocumentCompleteEvent
 	{
+		public object pDisp;
 		public object uRL;
 
-		public DWebBrowserEvents2_DocumentCompleteEvent(object uRL)
+		public DWebBrowserEvents2_DocumentCompleteEvent(object pDisp, object uRL)
 		{
+			this.pDisp = pDisp;
 			this.uRL = uRL;
 		}
 	}
@@ -144,6 +146,13 @@ namespace AxSHDocVw
 		public object Document
 		{
 			get { return document; }
+		}
+
+		// The control's own browser object, which DocumentComplete names for the page itself; this
+		// stand-in loads no frames.
+		public object GetOcx()
+		{
+			return this;
 		}
 
 		public void Navigate(string uRL, ref object flags, ref object targetFrameName, ref object postData, ref object headers)
@@ -316,6 +325,10 @@ namespace AxSHDocVw
 			Open(page);
 			busy = true;
 			complete.Start();
+			if (CommandStateChange != null)
+			{
+				CommandStateChange(this, new DWebBrowserEvents2_CommandStateChangeEvent(-1, true));
+			}
 		}
 
 		// The current address without its fragment, followed by href; other links against the address.
@@ -544,10 +557,11 @@ namespace AxSHDocVw
 			{
 				CommandStateChange(this, new DWebBrowserEvents2_CommandStateChangeEvent(1, place < history.Count - 1));
 				CommandStateChange(this, new DWebBrowserEvents2_CommandStateChangeEvent(2, place > 0));
+				CommandStateChange(this, new DWebBrowserEvents2_CommandStateChangeEvent(-1, true));
 			}
 			if (DocumentComplete != null)
 			{
-				DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent(location));
+				DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent(this, location));
 			}
 		}
 

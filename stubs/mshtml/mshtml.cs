@@ -21,7 +21,7 @@ namespace mshtml
 	public interface IHTMLElement
 	{
 		string innerHTML { get; set; }
-		string innerText { get; }
+		string innerText { get; set; }
 	}
 
 	public interface IHTMLAnchorElement
@@ -106,6 +106,11 @@ namespace mshtml
 			{
 				string text = HtmlEntity.DeEntitize(node.InnerText);
 				return text.Length == 0 ? null : text;
+			}
+			set
+			{
+				node.InnerHtml = HtmlDocument.HtmlEncode(value == null ? "" : value);
+				document.OnChanged();
 			}
 		}
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Net;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Minotor.easyGen;
@@ -255,6 +257,53 @@ namespace Minotor.easyGen.Tests.UI
 			Command("_NewProject", new Answer(NameAndOK));
 			Assert.IsType<NewProject>(shown[0]);
 			Assert.Equal("index", Page().Text);
+		}
+
+		private HttpListener notes;
+
+		// Answers the start page's request for the notes, which comes through the proxy.
+		private void ServeNotes()
+		{
+			try
+			{
+				HttpListenerContext context = notes.GetContext();
+				byte[] data = Encoding.UTF8.GetBytes("<notes><note id=\"date1\">&lt;b&gt;new&lt;/b&gt; release</note></notes>");
+				context.Response.OutputStream.Write(data, 0, data.Length);
+				context.Response.Close();
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		// Online (check=0 in easygen.ini beside the program), the notes of the web service fill
+		// the start page as text, whatever markup they hold.
+		[Fact]
+		public void OnlineTheStartPageShowsTheNotesOfTheWebServiceAsText()
+		{
+			string ini = Path.Combine(Application.StartupPath, "easygen.ini");
+			File.WriteAllText(ini, "[CONNECTION]\ncheck=0\n");
+			int port = 20000 + new Random().Next(20000);
+			notes = new HttpListener();
+			notes.Prefixes.Add("http://*:" + port + "/");
+			notes.Start();
+			System.Threading.Thread server = new System.Threading.Thread(new System.Threading.ThreadStart(ServeNotes));
+			server.Start();
+			IWebProxy proxy = WebRequest.DefaultWebProxy;
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port + "/");
+			try
+			{
+				Start();
+			}
+			finally
+			{
+				WebRequest.DefaultWebProxy = proxy;
+				File.Delete(ini);
+				notes.Stop();
+				server.Join();
+			}
+			mshtml.IHTMLElement date = ((mshtml.DispHTMLDocument)((Browser)mw.ActiveMdiChild).AxWebBrowser.Document).getElementById("date1");
+			Assert.Equal("<b>new</b> release", date.innerText);
 		}
 
 		[Fact]
@@ -633,6 +682,16 @@ namespace Minotor.easyGen.Tests.UI
 			Assert.True(((BarItem)Private(typeof(Browser), b, "Forward")).Enabled);
 			Browse(b, "Forward");
 			Assert.Equal("Second", b.Text);
+
+			// Stop is on while a page loads; then Refresh and Print are
+			BarItem stop = (BarItem)Private(typeof(Browser), b, "Stop");
+			object none = "";
+			b.AxWebBrowser.Navigate(Path.Combine(dir, "First.html"), ref none, ref none, ref none, ref none);
+			Assert.True(stop.Enabled);
+			Pump();
+			Assert.False(stop.Enabled);
+			Assert.True(((BarItem)Private(typeof(Browser), b, "RefreshBrowser")).Enabled);
+			Assert.True(((BarItem)Private(typeof(Browser), b, "Print")).Enabled);
 		}
 	}
 }

@@ -109,6 +109,27 @@ namespace Minotor.easyGen.Tests.UI
 			File.Delete(file);
 		}
 
+		// Remove takes the picked font out of its list; another list waits for a new pick.
+		[Fact]
+		public void RemoveTakesThePickedFontOutOfTheFontsList()
+		{
+			string file = LoadSettings();
+			Options o = new Options();
+			o.Show();
+			ListBox lists = (ListBox)Field(o, "FontsLists");
+			ListBox fonts = (ListBox)Field(o, "Fonts");
+			Button remove = (Button)Field(o, "RemoveFont");
+			lists.SelectedIndex = 0;
+			fonts.SelectedIndex = 1;
+			remove.PerformClick();
+			Assert.Equal("Arial, sans-serif", lists.Items[0]);
+			fonts.SelectedIndex = 0;
+			lists.SelectedIndex = 1;
+			Assert.False(remove.Enabled);
+			o.Close();
+			File.Delete(file);
+		}
+
 		[Fact]
 		public void ProxySavesTheProxyAndAnEmptyAddressRemovesIt()
 		{
