@@ -28,9 +28,12 @@ namespace Minotor.easyGen.UI {
 		private System.Windows.Forms.HelpProvider helpProvider1;
 		private System.ComponentModel.IContainer components;
 		private ArrayList images;
+		// The menus as they were, for Cancel: each tab left has written its changes already.
+		private XmlDocument original;
 
 		public CustomiseLists() {
 			InitializeComponent();
+			original = (XmlDocument)Preq.PlugInManagerDom.Clone();
 
 			// Replaces the designer's fixed help path with one relative to the install folder.
 			helpProvider1.HelpNamespace = Application.StartupPath + "\\Help Files\\easyGen2Help.chm";
@@ -298,6 +301,7 @@ namespace Minotor.easyGen.UI {
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "CustomiseLists";
+			this.Closed += new System.EventHandler(this.CustomiseLists_Closed);
 			this.helpProvider1.SetShowHelp(this, true);
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -404,7 +408,7 @@ namespace Minotor.easyGen.UI {
 		}
 
 		private void btnRemove_Click(object sender, System.EventArgs e) {
-			if (treeMenu.SelectedNode != null) {
+			if (treeMenu.SelectedNode != null && treeMenu.SelectedNode != treeMenu.Root) {
 				treeMenu.SelectedNode.Parent.Nodes.Remove(treeMenu.SelectedNode);
 				menuEdited=true;
 			}
@@ -430,7 +434,8 @@ namespace Minotor.easyGen.UI {
 					tChild.Tag = lb.SelectedItem.ToString();
 					tChild.NodeStyle.LeftImageIndices = new int[]{images.IndexOf(lb.SelectedItem.ToString())};
 				}
-				if (treeMenu.SelectedNode != null) {
+				// The root has no tag: an item added there goes at the end of the menu.
+				if (treeMenu.SelectedNode != null && treeMenu.SelectedNode != treeMenu.Root) {
 					if (treeMenu.SelectedNode.Tag.ToString() == "{parent}") {
 						if (treeMenu.SelectedNode.Nodes.Count > 0) {
 							treeMenu.SelectedNode.Nodes.Insert(0,tChild);
@@ -529,6 +534,13 @@ namespace Minotor.easyGen.UI {
 			// the whole DOM.
 			SaveMenu();
 			Preq.Save_PlugInManagerDom();
+		}
+
+		private void CustomiseLists_Closed(object sender, System.EventArgs e) {
+			// Closed without OK: the changes are ignored, those of the tabs left too.
+			if (this.DialogResult != DialogResult.OK) {
+				Preq.PlugInManagerDom = original;
+			}
 		}
 
 		private void btnHelp_Click(object sender, System.EventArgs e) {

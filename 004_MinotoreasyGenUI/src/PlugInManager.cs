@@ -430,6 +430,7 @@ namespace Minotor.easyGen.UI
 		{
 			CustomiseLists dlg=new CustomiseLists();
 			dlg.ShowDialog();
+			dlg.Dispose();
 			// Set whether or not the dialog changed anything.
 			this.RefreshActions=true;
 		}

@@ -43,6 +43,7 @@ namespace Minotor.easyGen.Tests.UI
 		private PlugInManager manager;
 		private MethodInvoker script;
 		private ArrayList lists = new ArrayList();
+		private bool cancel;
 
 		// Copies of the shipped config files (plus a Tools-menu plug-in from this assembly, the
 		// Tool of PageEditorTests) that the tests may change before Start.
@@ -546,7 +547,11 @@ namespace Minotor.easyGen.Tests.UI
 			{
 				((ListBox)Private(typeof(CustomiseLists), f, "lb")).SelectedIndex = 3;
 				Click(f, "btnAdd");
-				Click(f, "btnOK");
+				if (cancel)
+				{
+					((TabControl)Private(typeof(CustomiseLists), f, "tabControl1")).SelectedIndex = 1;
+				}
+				Click(f, cancel ? "btnCancel" : "btnOK");
 			}
 			else if (f.GetType().Name == "MessageBoxForm")
 			{
@@ -650,6 +655,11 @@ namespace Minotor.easyGen.Tests.UI
 			Command("PlugInsManager", new Answer(Manage));
 			Assert.Equal("Mail", Saved(Cfg("PlugInManager.cfg"), "/plugin_manager/actions/item[@name='Mail']"));
 			Assert.Equal("Mail", actions.DropDownItems[0].Text);
+
+			// Cancel ignores the new item, though the tab left before it had written it
+			cancel = true;
+			Command("PlugInsManager", new Answer(Manage));
+			Assert.Equal(1, actions.DropDownItems.Count);
 		}
 
 		private static void Browse(Browser b, string item)
