@@ -31,7 +31,7 @@ namespace Minotor.easyGen.Tests
 			return lines;
 		}
 
-		private static void ServeOnce(HttpListener listener, string body)
+		internal static void ServeOnce(HttpListener listener, string body)
 		{
 			HttpListenerContext context = listener.GetContext();
 			byte[] data = Encoding.UTF8.GetBytes(body);

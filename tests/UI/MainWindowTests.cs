@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Minotor.easyGen;
@@ -267,10 +266,7 @@ namespace Minotor.easyGen.Tests.UI
 		{
 			try
 			{
-				HttpListenerContext context = notes.GetContext();
-				byte[] data = Encoding.UTF8.GetBytes("<notes><note id=\"date1\">&lt;b&gt;new&lt;/b&gt; release</note></notes>");
-				context.Response.OutputStream.Write(data, 0, data.Length);
-				context.Response.Close();
+				UpdaterTests.ServeOnce(notes, "<notes><note id=\"date1\">&lt;b&gt;new&lt;/b&gt; release</note></notes>");
 			}
 			catch (Exception)
 			{
