@@ -337,8 +337,7 @@ namespace Minotor.easyGen.UI
 			Type tt = asm.GetType ("Minotor.easyGen.PlugIns.Actions.Action");
 
 			object itt = Activator.CreateInstance (tt);
-			object rrt = tt.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,itt,tCreateArgs);
-			DialogResult dr = (DialogResult)rrt;
+			DialogResult dr = (DialogResult)tt.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,itt,tCreateArgs);
 			if (dr == DialogResult.OK)
 			{
 				AppendCommand(command);

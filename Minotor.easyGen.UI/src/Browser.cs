@@ -545,9 +545,7 @@ namespace Minotor.easyGen.UI
 				// QueryStatusWB returns OLECMDF flags, compared as a number with SUPPORTED (1) plus
 				// ENABLED (2), i.e. 3; any extra flag, such as 7 with LATCHED, fails the equality.
 				int status = Convert.ToInt32(SHDocVw.OLECMDF.OLECMDF_ENABLED) + Convert.ToInt32(SHDocVw.OLECMDF.OLECMDF_SUPPORTED);
-				bool IsRefreshEnabled = status.Equals(Convert.ToInt32(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_REFRESH)) );
-				
-				RefreshBrowser.Enabled = IsRefreshEnabled;
+				RefreshBrowser.Enabled = status.Equals(Convert.ToInt32(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_REFRESH)) );
 				Stop.Enabled = AxWebBrowser.Busy;
                 Print.Enabled = status.Equals(Convert.ToInt32(AxWebBrowser.QueryStatusWB(SHDocVw.OLECMDID.OLECMDID_PRINT)));
 			}
@@ -566,7 +564,7 @@ namespace Minotor.easyGen.UI
 			// Each completed URL is added to the address list once; revisits leave no duplicate.
 			if(!Address.ChoiceList.Contains(e.uRL.ToString()))
 			{
-				Address.ChoiceList.Add(strURL.ToString());
+				Address.ChoiceList.Add(strURL);
 			}
 						
 		}		

@@ -176,7 +176,7 @@ namespace Minotor.easyGen.UI
 				Homepage.Enabled = false;
 				CheckForUpdates.Enabled = false;
 				Support.Enabled = false;
-				((BarItem)parentBarItem2).Enabled = false;
+				parentBarItem2.Enabled = false;
 
 				ShowBrowser.Enabled = false;
 				Home.Enabled = false;
@@ -1592,7 +1592,7 @@ namespace Minotor.easyGen.UI
 					tbItem.Text = xNode.InnerText;
 					if (xNode.Attributes != null && xNode.Attributes.Count > 0)
 					{
-						tbItem.ID = ((XmlNode)xNode.Attributes["name"]).Value;
+						tbItem.ID = xNode.Attributes["name"].Value;
 						tbItem.Click += new EventHandler (ToolsMenuHandler);
 					}
 					mainFrameBarManager1.Items.Add (tbItem);
@@ -1605,7 +1605,7 @@ namespace Minotor.easyGen.UI
 		{
 			BarItem ti = (BarItem)sender;
 			XmlNode nExtra = Preq.PlugInsDom.SelectSingleNode ("/plugins/extras/extra[@name='" + ti.ID + "']");
-			Assembly asm = Assembly.LoadFrom (((XmlNode)nExtra.Attributes["dll"]).Value);
+			Assembly asm = Assembly.LoadFrom (nExtra.Attributes["dll"].Value);
 
 			Object[] tCreateArgs;
 			tCreateArgs = new Object [2]{new XmlDocument (),0};
@@ -1618,8 +1618,7 @@ namespace Minotor.easyGen.UI
 			Type tt = asm.GetType ("Minotor.easyGen.PlugIns.Tools.Tool");
 
 			object itt = Activator.CreateInstance (tt);
-			object rrt = tt.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,itt,tCreateArgs);
-			DialogResult dr = (DialogResult)rrt;
+			DialogResult dr = (DialogResult)tt.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,itt,tCreateArgs);
 		}
 
 		private void CommandHandler(Object sender, EventArgs e)
@@ -1921,15 +1920,15 @@ namespace Minotor.easyGen.UI
 			{
 				if (f.GetType().Name=="PageEditor")
 				{
-					((PageEditor)f).Close();
-					if (((PageEditor)f).Visible)
+					f.Close();
+					if (f.Visible)
 					{
 						this.ResumeLayout();
 						return false;
 					} 
 					else 
 					{
-						((PageEditor)f).Dispose();
+						f.Dispose();
 					}
 				}
 			}
@@ -1939,7 +1938,7 @@ namespace Minotor.easyGen.UI
 
 		private void SetProjectCaptions (string projectName)
 		{
-			dockingManager1.SetDockLabel ((Control)projectExplorer1, projectName + " - Project Explorer");
+			dockingManager1.SetDockLabel (projectExplorer1, projectName + " - Project Explorer");
 			this.Text = projectName + " - Minotor easyGen";
 			SaveAll.Enabled = true;
 			ProjectMenu.Visible = true;
@@ -2649,40 +2648,39 @@ namespace Minotor.easyGen.UI
 			hdoc.write (HTML);
 			hdoc.close();
 
-			HTMLDocument hDoc = new HTMLDocument();
-			hDoc = (HTMLDocument)ax.Document;
+			HTMLDocument hDoc = (HTMLDocument)ax.Document;
 			
 			IHTMLElement hhref1;
 			IHTMLAnchorElement anchor1;
-			hhref1 = ((DispHTMLDocument)hDoc).getElementById("quickLaunch1");
+			hhref1 = hDoc.getElementById("quickLaunch1");
 			hhref1.innerHTML = recentProjects[0,0];
 			anchor1 = (IHTMLAnchorElement)hhref1;
 			anchor1.href = "#" + recentProjects[0,2];
-			((DispHTMLDocument)hDoc).getElementById("date1").innerHTML = recentProjects[0,1];
+			hDoc.getElementById("date1").innerHTML = recentProjects[0,1];
 			IHTMLElement hhref2;
 			IHTMLAnchorElement anchor2;
-			hhref2 = ((DispHTMLDocument)hDoc).getElementById("quickLaunch2");
+			hhref2 = hDoc.getElementById("quickLaunch2");
 			hhref2.innerHTML = recentProjects[1,0];
 			anchor2 = (IHTMLAnchorElement)hhref2;
 			anchor2.href = "#" +  recentProjects[1,2];
-			((DispHTMLDocument)hDoc).getElementById("date2").innerHTML = recentProjects[1,1];
+			hDoc.getElementById("date2").innerHTML = recentProjects[1,1];
 			IHTMLElement hhref3;
 			IHTMLAnchorElement anchor3;
-			hhref3 = ((DispHTMLDocument)hDoc).getElementById("quickLaunch3");
+			hhref3 = hDoc.getElementById("quickLaunch3");
 			hhref3.innerHTML = recentProjects[2,0];
 			anchor3 = (IHTMLAnchorElement)hhref3;
 			anchor3.href = "#" +  recentProjects[2,2];
-			((DispHTMLDocument)hDoc).getElementById("date3").innerHTML = recentProjects[2,1];
+			hDoc.getElementById("date3").innerHTML = recentProjects[2,1];
 			IHTMLElement hhref4;
 			IHTMLAnchorElement anchor4;
-			hhref4 = ((DispHTMLDocument)hDoc).getElementById("quickLaunch4");
+			hhref4 = hDoc.getElementById("quickLaunch4");
 			hhref4.innerHTML = recentProjects[3,0];
 			anchor4 = (IHTMLAnchorElement)hhref4;
 			anchor4.href = "#" +  recentProjects[3,2];
-			((DispHTMLDocument)hDoc).getElementById("date4").innerHTML = recentProjects[3,1];
+			hDoc.getElementById("date4").innerHTML = recentProjects[3,1];
 
 			IHTMLElement settings;
-			settings = ((DispHTMLDocument)hDoc).getElementById ("useprojectwizard");
+			settings = hDoc.getElementById ("useprojectwizard");
 			if (Preq.SettingsDom.SelectSingleNode ("/settings/use_project_wizard") != null)
 			{
 				newProjectWizard = true;
@@ -2712,7 +2710,7 @@ namespace Minotor.easyGen.UI
 						}
 						if (reader.NodeType == XmlNodeType.Text && id != string.Empty && !foundtext)
 						{
-							IHTMLElement entry = ((DispHTMLDocument)hDoc).getElementById (id);
+							IHTMLElement entry = hDoc.getElementById (id);
 							if (entry != null)
 							{
 								entry.innerText = reader.Value;
@@ -2743,7 +2741,7 @@ namespace Minotor.easyGen.UI
 				{
 					if (Preq.SettingsDom.SelectSingleNode("/settings/use_project_wizard") != null)
 					{
-						((XmlNode)Preq.SettingsDom.SelectSingleNode("/settings/use_project_wizard")).ParentNode.RemoveChild(Preq.SettingsDom.SelectSingleNode("/settings/use_project_wizard"));
+						Preq.SettingsDom.SelectSingleNode("/settings/use_project_wizard").ParentNode.RemoveChild(Preq.SettingsDom.SelectSingleNode("/settings/use_project_wizard"));
 					} 
 					else 
 					{
@@ -3225,7 +3223,7 @@ namespace Minotor.easyGen.UI
 		{
 			foreach (Form f in this.MdiChildren)
 			{
-				if (f.GetType().Name=="PageEditor" && ((PageEditor)f).Text.Replace(" *","")==e.Name)
+				if (f.GetType().Name=="PageEditor" && f.Text.Replace(" *","")==e.Name)
 				{
 					((PageEditor)f).ForceClose();
 					return;
@@ -3235,7 +3233,7 @@ namespace Minotor.easyGen.UI
 
 		private void dockingManager1_DockVisibilityChanged(object sender, Syncfusion.Windows.Forms.Tools.DockVisibilityChangedEventArgs arg)
 		{
-			switch (((DockControlEventArgs)(arg)).Control.Name)
+			switch (arg.Control.Name)
 			{
 				case "propertiesInspector1": Properties.Checked=propertiesInspector1.Visible; break;
 				case "projectExplorer1" : ProjectExplorer.Checked=projectExplorer1.Visible; break;

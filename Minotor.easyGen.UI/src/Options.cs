@@ -627,8 +627,7 @@ namespace Minotor.easyGen.UI
 			// no fonts.
 			if(FontsLists.Text != "{Add New}")
 			{
-				string stNamespace = FontsLists.Text;
-				string[] EachFont = stNamespace.Split(',');
+				string[] EachFont = FontsLists.Text.Split(',');
 				foreach(string EachName in EachFont)
 					Fonts.Items.Add(EachName.Trim());
 			}
