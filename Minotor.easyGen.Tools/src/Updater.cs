@@ -123,10 +123,10 @@ namespace Minotor.easyGen.Tools
 					try
 					{
 						FileVersionInfo f = FileVersionInfo.GetVersionInfo(a);						
-						XmlNodeList node = xDoc.SelectNodes("/updates/update[name = '"+ f.InternalName +"']");
+						XmlNodeList nodes = xDoc.SelectNodes("/updates/update[name = '"+ f.InternalName +"']");
 
 						// Check to see if updates are required
-						foreach(XmlNode n in node)
+						foreach(XmlNode n in nodes)
 						{
 							bool update = false;
 							// Compare version and rev numbers to the installed files.
@@ -208,18 +208,18 @@ namespace Minotor.easyGen.Tools
 				m_form.Invoke(m_form.m_DelegateCaption,new object[]{s,Color.Black});
 
 				//Download into temporary directory
-				foreach(string URL in updates.Keys)
+				foreach(string description in updates.Keys)
 				{
 					try
 					{
-						s = "Downloading "+ URL +"...";
+						s = "Downloading "+ description +"...";
 						m_form.Invoke(m_form.m_DelegateAddString,new object[]{s,Brushes.DarkBlue});
 
-						ftpClient.GetFile(updates[URL].ToString(),TempUp);								
+						ftpClient.GetFile(updates[description].ToString(),TempUp);								
 					
 						//Create hashtable for extraction later
 						//hashing the temporary archive's location
-						tmps.Add(URL,TempUp + "\\" + updates[URL].ToString());
+						tmps.Add(description,TempUp + "\\" + updates[description].ToString());
 
 						s = "Success!";
 						m_form.Invoke(m_form.m_DelegateAddString,new object[]{s,Brushes.Gray});
@@ -264,14 +264,14 @@ namespace Minotor.easyGen.Tools
 			string s = "Updating files...";
 			m_form.Invoke(m_form.m_DelegateCaption,new object[]{s,Color.Black});
 			
-			foreach(string URL in tmps.Keys)
+			foreach(string description in tmps.Keys)
 			{
 				//inform
-				s = "Updating " + URL + "...";
+				s = "Updating " + description + "...";
 				m_form.Invoke(m_form.m_DelegateAddString,new object[]{s,Brushes.Blue});
 								
 				//extract
-				if(ExtractFile(URL))
+				if(ExtractFile(description))
 				{
 					s = "Success!";
 					m_form.Invoke(m_form.m_DelegateAddString,new object[]{s,Brushes.Gray});
@@ -292,31 +292,31 @@ namespace Minotor.easyGen.Tools
 		/// Extracts the assemblies from safe storage and writes them over the current
 		/// update files
 		/// </summary>
-		/// <param name="ef">The file to extract</param>
+		/// <param name="description">The file to extract</param>
 		/// <returns>Whether or not the extraction/update was successful.</returns>
-		public bool ExtractFile(string ef)
+		public bool ExtractFile(string description)
 		{
 			FileStream streamOut = null;
 
-			ZipInputStream s = new ZipInputStream(File.Open(tmps[ef].ToString(),FileMode.Open));
+			ZipInputStream s = new ZipInputStream(File.Open(tmps[description].ToString(),FileMode.Open));
 			
 			ZipEntry theEntry;
 			while ((theEntry = s.GetNextEntry()) != null) 
 			{				
 				if (Path.GetFileName(theEntry.Name)!= String.Empty) 
 				{
-					string bak = Path.ChangeExtension(keyFiles[ef].ToString(), "bak");
+					string bak = Path.ChangeExtension(keyFiles[description].ToString(), "bak");
 					
 					try
 					{
 						//try to backup/copy current assembly
-						File.Copy(keyFiles[ef].ToString(), bak,true);
+						File.Copy(keyFiles[description].ToString(), bak,true);
 						
 						//IF we can replace it, then let's delete it
-						File.Delete(keyFiles[ef].ToString());
+						File.Delete(keyFiles[description].ToString());
 
 						//create file for writing
-						streamOut = File.Create(keyFiles[ef].ToString());
+						streamOut = File.Create(keyFiles[description].ToString());
 					}
 					catch
 					{
@@ -349,7 +349,7 @@ namespace Minotor.easyGen.Tools
 						//the part written: we need to keep a functioning copy of the software installed...
 						streamOut.Close();
 						s.Close();
-						File.Copy(bak, keyFiles[ef].ToString(), true);
+						File.Copy(bak, keyFiles[description].ToString(), true);
 						File.Delete(bak);
 						return false;
 					}
@@ -365,7 +365,7 @@ namespace Minotor.easyGen.Tools
 			s.Close();
 			
 			//Delete the temporary __archive__ file
-			File.Delete(tmps[ef].ToString());
+			File.Delete(tmps[description].ToString());
 			
 			//return true when done (assume success - if exception caught there ya go! fail)
 			return true;

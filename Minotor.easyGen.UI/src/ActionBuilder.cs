@@ -333,11 +333,11 @@ namespace Minotor.easyGen.UI
 			command.SetAttribute("type", mi.Name);
 
 			Assembly asm = Assembly.LoadFrom((string)dlls[mi.Name]);
-			Object[] tCreateArgs = new Object [3]{command, pageDom, currentPageID};
-			Type tt = asm.GetType ("Minotor.easyGen.PlugIns.Actions.Action");
+			Object[] wizardArgs = new Object [3]{command, pageDom, currentPageID};
+			Type wizardType = asm.GetType ("Minotor.easyGen.PlugIns.Actions.Action");
 
-			object itt = Activator.CreateInstance (tt);
-			DialogResult dr = (DialogResult)tt.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,itt,tCreateArgs);
+			object wizard = Activator.CreateInstance (wizardType);
+			DialogResult dr = (DialogResult)wizardType.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,wizard,wizardArgs);
 			if (dr == DialogResult.OK)
 			{
 				AppendCommand(command);

@@ -505,13 +505,13 @@ namespace Minotor.easyGen.UI
 		/// Returns true only when the host name resolves. Only a SocketException becomes false; any
 		/// other exception reaches the caller.
 		/// </summary>
-		public static bool UrlIsValid(string smtpHost)
+		public static bool UrlIsValid(string host)
 		{
 			bool retVal = false;
 
 			try
 			{
-				Dns.Resolve(smtpHost);
+				Dns.Resolve(host);
 				retVal = true;
 			}
 			catch(SocketException)

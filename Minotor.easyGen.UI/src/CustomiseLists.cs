@@ -343,24 +343,24 @@ namespace Minotor.easyGen.UI {
 			Assembly a;
 			ResourceManager rm;
 
-			foreach (XmlNode actionNode in Preq.PlugInsDom.SelectNodes(xPath)) {
-				dll = actionNode.Attributes["dll"].Value;
+			foreach (XmlNode plugInNode in Preq.PlugInsDom.SelectNodes(xPath)) {
+				dll = plugInNode.Attributes["dll"].Value;
 				try {
 					// Plug-ins marked "internal::" take their icon from PageEditor.dll, looked up
 					// by the plug-in's name.
 					if (dll.StartsWith("internal::")) {
 						a = Assembly.LoadFrom(Application.StartupPath + "\\PageEditor.dll");
 						rm = new ResourceManager("Minotor.easyGen.UI.images",a);
-						imageList1.Images.Add((Image)rm.GetObject(actionNode.Attributes["name"].Value));
+						imageList1.Images.Add((Image)rm.GetObject(plugInNode.Attributes["name"].Value));
 					} else {
 						a = Assembly.LoadFrom(dll);
 						rm = new ResourceManager("Minotor.easyGen.PlugIns.details",a);
 						imageList1.Images.Add((Image)rm.GetObject("image"));
 					}
-					lb.Items.Add(new GListBoxItem(actionNode.Attributes["name"].Value,imageList1.Images.Count-1));
-					images.Add(actionNode.Attributes["name"].Value);
+					lb.Items.Add(new GListBoxItem(plugInNode.Attributes["name"].Value,imageList1.Images.Count-1));
+					images.Add(plugInNode.Attributes["name"].Value);
 				} catch {
-					lb.Items.Add(actionNode.Attributes["name"].Value);
+					lb.Items.Add(plugInNode.Attributes["name"].Value);
 				}
 			}
 			lb.BringToFront();
@@ -371,7 +371,7 @@ namespace Minotor.easyGen.UI {
 			try {
 				treeMenu.Nodes.Clear();
 			} catch { }
-			AddActionsToTree(Preq.PlugInManagerDom.SelectNodes(xPath), treeMenu.Root);
+			AddMenuToTree(Preq.PlugInManagerDom.SelectNodes(xPath), treeMenu.Root);
 			treeMenu.ExpandAll();
 		}
 
@@ -380,27 +380,27 @@ namespace Minotor.easyGen.UI {
 		/// text, then nested "item" elements. Any other item is a separator ("-") or a plug-in with
 		/// a name attribute.
 		/// </summary>
-		private void AddActionsToTree(XmlNodeList xList, TreeNodeAdv tNode) {
+		private void AddMenuToTree(XmlNodeList xList, TreeNodeAdv tNode) {
 			TreeNodeAdv tTree;
 			TreeNodeAdv tChild;
-			foreach (XmlNode toolNode in xList) {
-				if (toolNode.ChildNodes.Count > 1) {
+			foreach (XmlNode itemNode in xList) {
+				if (itemNode.ChildNodes.Count > 1) {
 					tTree = new TreeNodeAdv();
-					tTree.Text = toolNode.SelectSingleNode("parent").InnerText;
+					tTree.Text = itemNode.SelectSingleNode("parent").InnerText;
 					tTree.Tag = "{parent}";
 					tNode.Nodes.Add(tTree);
-					AddActionsToTree(toolNode.SelectNodes("item"), tTree);
+					AddMenuToTree(itemNode.SelectNodes("item"), tTree);
 				} else {
 					tChild = new TreeNodeAdv();
-					if (toolNode.InnerText == "-") {
+					if (itemNode.InnerText == "-") {
 						tChild.Tag = "-";
 						tChild.Text = "--------------------";
 					} else {
-						tChild.Tag = toolNode.Attributes["name"].Value;
-						tChild.Text = toolNode.InnerText;
+						tChild.Tag = itemNode.Attributes["name"].Value;
+						tChild.Text = itemNode.InnerText;
 					}
-					if (toolNode.Attributes.Count > 0) {
-						tChild.NodeStyle.LeftImageIndices = new int[]{images.IndexOf(toolNode.Attributes["name"].Value)};
+					if (itemNode.Attributes.Count > 0) {
+						tChild.NodeStyle.LeftImageIndices = new int[]{images.IndexOf(itemNode.Attributes["name"].Value)};
 					}
 					tNode.Nodes.Add(tChild);
 				}
@@ -466,13 +466,13 @@ namespace Minotor.easyGen.UI {
 			}
 		}
 
-		private void AddMenuToXml(TreeNodeAdv intNode, XmlNode inxNode) {
+		private void AddMenuToXml(TreeNodeAdv treeParent, XmlNode xmlParent) {
 			XmlElement xNode;
 			XmlNode xChild;
-			foreach (TreeNodeAdv tNode in intNode.Nodes) {
+			foreach (TreeNodeAdv tNode in treeParent.Nodes) {
 				xNode = Preq.PlugInManagerDom.CreateElement("item");
 				// HasChildren, not the tag, decides whether a node is written as a sub-menu. This
-				// writes the same shape that AddActionsToTree reads.
+				// writes the same shape that AddMenuToTree reads.
 				if (tNode.HasChildren) {
 					xChild = Preq.PlugInManagerDom.CreateElement("parent");
 					xChild.InnerText = tNode.Text;
@@ -484,7 +484,7 @@ namespace Minotor.easyGen.UI {
 					xNode.InnerText = tNode.Text;
 					xNode.SetAttribute("name",tNode.Tag.ToString());
 				}
-				inxNode.AppendChild(xNode);
+				xmlParent.AppendChild(xNode);
 			}
 		}
 

@@ -146,8 +146,8 @@ namespace Minotor.easyGen.UI
 			string pPlugIns = Application.StartupPath + "\\PlugIns.cfg";
 			Preq.Load_PlugInsDom(pPlugIns);
 
-			string PlugInManager = Application.StartupPath + "\\PlugInManager.cfg";
-			Preq.Load_PlugInManagerDom(PlugInManager);
+			string pPlugInManager = Application.StartupPath + "\\PlugInManager.cfg";
+			Preq.Load_PlugInManagerDom(pPlugInManager);
 
 			SplashScreen.SetStatus("Loading Settings...");
 			string psettings = Application.StartupPath + "\\Settings.cfg";
@@ -1607,18 +1607,18 @@ namespace Minotor.easyGen.UI
 			XmlNode nExtra = Preq.PlugInsDom.SelectSingleNode ("/plugins/extras/extra[@name='" + ti.ID + "']");
 			Assembly asm = Assembly.LoadFrom (nExtra.Attributes["dll"].Value);
 
-			Object[] tCreateArgs;
-			tCreateArgs = new Object [2]{new XmlDocument (),0};
+			Object[] toolArgs;
+			toolArgs = new Object [2]{new XmlDocument (),0};
 			if (base.ActiveMdiChild != null && base.ActiveMdiChild.GetType().Name=="PageEditor")
 			{
 				((PageEditor)base.ActiveMdiChild).SaveTmpPage ();
-				tCreateArgs = new Object [2]{((PageEditor)base.ActiveMdiChild).PageDom,((PageEditor)base.ActiveMdiChild).PageId};
+				toolArgs = new Object [2]{((PageEditor)base.ActiveMdiChild).PageDom,((PageEditor)base.ActiveMdiChild).PageId};
 			} 
 
-			Type tt = asm.GetType ("Minotor.easyGen.PlugIns.Tools.Tool");
+			Type toolType = asm.GetType ("Minotor.easyGen.PlugIns.Tools.Tool");
 
-			object itt = Activator.CreateInstance (tt);
-			DialogResult dr = (DialogResult)tt.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,itt,tCreateArgs);
+			object plugIn = Activator.CreateInstance (toolType);
+			DialogResult dr = (DialogResult)toolType.InvokeMember("ShowDialog", System.Reflection.BindingFlags.InvokeMethod, null,plugIn,toolArgs);
 		}
 
 		private void CommandHandler(Object sender, EventArgs e)
@@ -1783,10 +1783,10 @@ namespace Minotor.easyGen.UI
 					break;
 					//HOMEPAGE
 				case "Homepage":
-					Browser browserDemo = new Browser (this);
-					browserDemo.Show();
-					browserDemo.LoadDocument ("http://www.webeditor.example/eg2_cfg");
-					browserDemo.Activated += new EventHandler (browser_Activated);
+					Browser browserHomepage = new Browser (this);
+					browserHomepage.Show();
+					browserHomepage.LoadDocument ("http://www.webeditor.example/eg2_cfg");
+					browserHomepage.Activated += new EventHandler (browser_Activated);
 					break;
 					//ONLINE HELP
 				case "OnLine Help":

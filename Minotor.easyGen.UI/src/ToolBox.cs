@@ -168,9 +168,9 @@ namespace Minotor.easyGen.UI
 			}
 			editor.SaveTmpPage();
 			Assembly asm = Assembly.LoadFrom(dll);
-			Type tt = asm.GetType("Minotor.easyGen.PlugIns.Tools.Tool");
-			object itt = Activator.CreateInstance(tt);
-			tt.InvokeMember("ShowDialog", BindingFlags.InvokeMethod, null, itt, new object[] {pageDom, pageId});
+			Type toolType = asm.GetType("Minotor.easyGen.PlugIns.Tools.Tool");
+			object plugIn = Activator.CreateInstance(toolType);
+			toolType.InvokeMember("ShowDialog", BindingFlags.InvokeMethod, null, plugIn, new object[] {pageDom, pageId});
 			editor.UpdateSource();
 		}
 	}

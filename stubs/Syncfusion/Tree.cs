@@ -84,7 +84,7 @@ namespace Syncfusion.Windows.Forms.Tools
 	}
 
 	/// <summary>The tree's help text and tool tip boxes (designer properties only).</summary>
-	public class TreeTipControl : Label
+	public class ToolTipControl : Label
 	{
 		private Syncfusion.Drawing.BrushInfo backgroundColor;
 		private Border3DStyle border3DStyle;
@@ -267,8 +267,8 @@ namespace Syncfusion.Windows.Forms.Tools
 	{
 		private TreeNodeAdv root;
 		private ArrayList stylePairs = new ArrayList();
-		private TreeTipControl helpText = new TreeTipControl();
-		private TreeTipControl toolTip = new TreeTipControl();
+		private ToolTipControl helpText = new ToolTipControl();
+		private ToolTipControl toolTip = new ToolTipControl();
 		private Color borderColor;
 		private bool enableIntelliMouse;
 		private int gutterSpace;
@@ -314,12 +314,12 @@ namespace Syncfusion.Windows.Forms.Tools
 			get { return stylePairs; }
 		}
 
-		public TreeTipControl HelpTextControl
+		public ToolTipControl HelpTextControl
 		{
 			get { return helpText; }
 		}
 
-		public TreeTipControl ToolTipControl
+		public ToolTipControl ToolTipControl
 		{
 			get { return toolTip; }
 		}
